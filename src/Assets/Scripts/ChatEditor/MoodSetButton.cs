@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MoodSetButton : MonoBehaviour
+{
+
+    public int ForMood;
+    public ChatEditorMoodHelper ChatHelper;
+
+    public void SetMood()
+    {
+        ChatHelper.SetMood(ForMood);
+    }
+
+
+}

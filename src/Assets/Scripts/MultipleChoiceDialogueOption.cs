@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MultipleChoiceDialogueOption : MonoBehaviour
+{
+    public MultipleChoiceSet Set;
+}

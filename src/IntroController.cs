@@ -1,0 +1,20 @@
+using Assets.PrototypingKit.Patterns;
+using Assets.Scripts;
+using System.Diagnostics.CodeAnalysis;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[SuppressMessage("ReSharper", "CheckNamespace")]
+public class IntroController : Singleton<IntroController>
+{
+    private void Start ()
+    {
+        Cursor.visible = false;
+        FindObjectOfType<AudioManager>().ChangeMusicState(AudioManager.MusicState.NewGameCutscene);
+    }
+
+    public void OnFinish ()
+    {
+        SceneManager.LoadScene("Main");
+    }
+}

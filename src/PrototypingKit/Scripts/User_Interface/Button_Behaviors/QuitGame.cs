@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitGame : MonoBehaviour
+{
+    public void OnClick()
+    {
+	    Application.Quit();   
+    }
+}
