@@ -1,5 +1,4 @@
 using Assets.PrototypingKit.Patterns;
-using Assets.Scripts;
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using Assets.PrototypingKit.Patterns;
 using UnityEngine;
 
-using Assets.Scripts;
 using PrototypingKit.UnityJSON;
 using UnityEngine.Events;
 using Random = UnityEngine.Random;

@@ -98,7 +98,7 @@ public class InterfaceManager : Singleton<InterfaceManager>
 				JournalView.GetComponent<JournalController>().Show(false);
                 JournalView.GetComponent<JournalController>().Close();
                 AudioManager.Instance.ChangeMusicState(
-					GameManager.Instance.UserInfo.DidTutorial ? AudioManager.MusicState.Hangout : AudioManager.MusicState.Interstitial);
+					GameManager.Instance.UserInfo.DidTutorial ? AudioManager.MusicState.DayLoop : AudioManager.MusicState.Interstitial);
 				break;
 			case InterfaceState.Dialogue:
 				ExploreView.Instance.MakeEveryoneInvisible();

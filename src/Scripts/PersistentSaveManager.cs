@@ -155,7 +155,7 @@ public class PersistentSaveManager : Singleton<PersistentSaveManager>
 		    PersistentJson persistentJson = new PersistentJson();
 		    persistentJson.InitArrays();
 
-            obj.GetField("CompletedPlaythroughs", (value) =>
+            obj.GetField("CompletePlaythroughs", (value) =>
             {
                 persistentJson.CompletePlaythroughs = (int) value.n;
             });

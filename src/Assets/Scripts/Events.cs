@@ -50,6 +50,10 @@ public class EventDayStart : UnityEvent<int>
 {
 }
 
+public class DidSwitchViewEvent : UnityEvent<InterfaceManager.InterfaceState>
+{
+}
+
 public class EventManager : Singleton<EventManager>
 {
     public UnityEvent DayEndEvent;

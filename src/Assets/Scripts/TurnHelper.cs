@@ -53,7 +53,7 @@ public class TurnHelper : Singleton<TurnHelper>
 			StartNewDay();
 		}
 		
-		if (ShouldEndDay() && (Watch.WatchState == Watch.State.AnimationDidFinish || Watch.WatchState == Watch.State.Hidden))
+		if (ShouldEndDay() && (Watch.WatchState == Watch.State.AnimationDidFinish || Watch.WatchState == Watch.State.Idle))
 		{
 		    EndDay();
 		}

@@ -115,6 +115,7 @@ namespace Chat
 
         public enum Category
         {
+            Intro,
             Daily,
             FriendSuccess,
             TeachGame,

@@ -19,16 +19,16 @@ public class NeighborhoodSelect : MonoBehaviour
         switch (ToNeighborhood)
         {
             case ExploreView.Neighborhood.Playground:
-                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.Playground, singleLoop: -1);
+                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.Playground, day: -1);
                 break;
             case ExploreView.Neighborhood.Downtown:
-                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.Downtown, singleLoop: -1);
+                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.Downtown, day: -1);
                 break;
             case ExploreView.Neighborhood.KimmyHome:
-                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.KimmyHome, singleLoop: -1);
+                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.KimmyHome, day: -1);
                 break;
             case ExploreView.Neighborhood.Home:
-                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.DanaHome, singleLoop: -1);
+                AudioManager.Instance.ChangeMusicState(AudioManager.MusicState.DanaHome, day: -1);
                 break;
             default:
                 throw new ArgumentOutOfRangeException();

@@ -1,5 +1,0 @@
-using UnityEngine.Events;
-
-public class DidSwitchViewEvent : UnityEvent<InterfaceManager.InterfaceState>
-{
-}
