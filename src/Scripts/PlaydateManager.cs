@@ -34,7 +34,7 @@ public class PlaydateManager : Singleton<PlaydateManager>
         }
         else
         {
-            var available = GameManager.Instance.GetFriendshipSuccessByDay(GameManager.Instance.UserInfo.CurrentDay);
+            var available = GameManager.Instance.GetFriendshipSuccessByDay(GameManager.Instance.UserInfo.CurrentDay - 1);
             for (var i = 0; i < Kids.Length; i++)
             {
                 Kids[i].SetActive(available.Contains((KidDictionary.KidByName.CharacterName)i));

@@ -55,6 +55,11 @@ public class SaveFileManager : Singleton<SaveFileManager>
 
     public bool SaveFilesExist { get; private set; }
 
+    public string[] ExistingSaveFiles
+    {
+        get { return Profile.SaveFilePaths.Where(File.Exists).ToArray(); }
+    }
+
     /// <summary>
     /// The save file the next game loads.
     /// </summary>

@@ -286,7 +286,7 @@ public class GameManager : GameManagerBase<GameManager>
 				{
 					playdates.GetField(i.ToString(), delegate(JSONObject info)
 					{
-						var date = default(PlaydateManager.PlaydateInfo);
+						var date = new PlaydateManager.PlaydateInfo {InvolvedKids = new List<KidDictionary.KidByName.CharacterName>()};
 
 						info.GetField("Kids", delegate(JSONObject v)
 						{
@@ -296,7 +296,8 @@ public class GameManager : GameManagerBase<GameManager>
 								arr.ToList().ForEach(kid => date.InvolvedKids.Add((KidDictionary.KidByName.CharacterName)Enum.Parse(typeof(KidDictionary.KidByName.CharacterName), kid)));
 							}
 						});
-						info.GetField("Day", d => date.Date = (int) d.f);
+						info.GetField("Date", d => date.Date = (int) d.f);
+						_playdateHistory.Add(date);
 					});
 				}
 			});

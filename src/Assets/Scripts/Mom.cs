@@ -53,7 +53,7 @@ public class Mom : Character
             case 2:
             case 4:
             case 6:
-                var offset = !Singleton<StoreInventoryManager>.Instance.EnableCandy ? -1 : 0;
+                var offset = Singleton<StoreInventoryManager>.Instance.EnableCandy ? -1 : 0;
                 var piece = Random.Range(0, System.Enum.GetNames(typeof(GamePieces)).Length - 1 - offset);
                 try
                 {

@@ -44,6 +44,27 @@ namespace UnityEngine
                 && !(t.Namespace ?? "").StartsWith("System");
         }
 
+        /// What a scene's data gives the serialized fields the scene leaves unset: "" strings, empty arrays and lists, new serializable objects.
+        internal static void FillUnset(object target, int depth)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                object value = f.GetValue(target);
+                if (t == typeof(string) || t.IsArray || IsList(t))
+                {
+                    if (value == null) f.SetValue(target, t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t));
+                }
+                else if (!t.IsPrimitive && !t.IsEnum && !typeof(Object).IsAssignableFrom(t))
+                {
+                    value = value ?? Activator.CreateInstance(t, true);
+                    FillUnset(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         internal static bool IsList(Type t)
         {
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);

@@ -171,6 +171,10 @@ namespace UnityEngine
             }
             foreach (GameObject go in _all.Where(go => go.Serial > before).ToList())
             {
+                foreach (MonoBehaviour b in go.Components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Host).Assembly)) Cloner.FillUnset(b, 0);
+            }
+            foreach (GameObject go in _all.Where(go => go.Serial > before).ToList())
+            {
                 foreach (MonoBehaviour b in go.Components.OfType<MonoBehaviour>().ToList()) Refresh(b);
             }
             foreach (MonoBehaviour b in Behaviours.ToList())

@@ -42,7 +42,7 @@ public class ChatEditorMoodHelper:MonoBehaviour {
         if (characterName.ToLower().Contains("kimmymom")) {
             characterName = "KimmyMom";
         }
-        int characterInt = (int)Enum.Parse(typeof (KidDictionary.KidByName.CharacterName), characterName);
+        int characterInt = (int)Enum.Parse(typeof (KidDictionary.KidByName.CharacterName), characterName, true);
         int count = _moodsPerCharacter[characterInt]*2;
         return count;
     }

@@ -13,7 +13,16 @@ public class SaveFileBrowser : MonoBehaviour
     {}
 
     public void Refresh()
-    {}
+    {
+        ClearList();
+        var files = SaveFileManager.Instance.ExistingSaveFiles;
+        InfoDisplays = new SaveFileInfoDisplay[files.Length];
+        for (var i = 0; i < files.Length; i++)
+        {
+            InfoDisplays[i] = Instantiate(InfoButtonPrefab, InfoDisplayPanel.transform).GetComponent<SaveFileInfoDisplay>();
+            InfoDisplays[i].Refresh(i);
+        }
+    }
 
     private void ClearList()
     {

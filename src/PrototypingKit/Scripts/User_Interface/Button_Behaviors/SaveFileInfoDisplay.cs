@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 
@@ -13,8 +14,16 @@ public class SaveFileInfoDisplay : MonoBehaviour
 	}
 
     public void Refresh(int index)
-    {}
+    {
+        Index = index;
+        var save = SaveFileManager.Instance.ExistingSaveFiles[index].GetJSONFromPath();
+        save.GetField("SaveName", v => Text.text = v.str);
+        save.GetField("SaveTime", v => Text.text += "\n" + v.str);
+    }
 
     private void OnClick()
-    {}
+    {
+        SaveFileManager.Instance.SetFilePathToLoad(SaveFileManager.Instance.ExistingSaveFiles[Index]);
+        SceneManager.LoadScene("Main");
+    }
 }
