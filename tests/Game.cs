@@ -33,10 +33,11 @@ namespace PlayerHost.Tests
         public static Session ToDayOneMap()
         {
             var game = Start();
-            game.Do("click NewGame");
-            game.Do("click Skip");
-            game.Do("wait 3");
-            // ... filled in once the Main scene's names are known
+            foreach (var command in new[] { "click NewGame", "wait 20", "click Dialogue", "click Dialogue", "click KimmysHome", "click KimmysMom",
+                "click Dialogue", "click Dialogue", "wait 5", "click Dialogue", "click Dialogue" })
+            {
+                game.Do(command);
+            }
             return game;
         }
 
