@@ -1,3 +1,4 @@
+// Part of the stand-in for Unity's scenes: helpers that make objects the way a scene file would hold them.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

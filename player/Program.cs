@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host program): starts a scene, reads typed commands, prints the screen.
 using System;
 
 namespace PlayerHost

@@ -71,7 +71,8 @@ namespace PlayerHost
                 case "click":
                 {
                     var found = Live<Button>(name).ToList();
-                    var button = found.FirstOrDefault(b => b.interactable);
+                    var nth = int.TryParse(rest, out var n) && n > 1 ? n - 1 : 0;
+                    var button = found.Where(b => b.interactable).Skip(nth).FirstOrDefault();
                     if (button == null) return found.Count == 0 ? "no button " + name : name + " cannot be clicked now";
                     button.onClick.Invoke();
                     return null;
@@ -118,7 +119,7 @@ namespace PlayerHost
                     return "dropdown " + name + " " + dropdown.value + " " + Caption(dropdown);
                 }
                 case "key":
-                    Host.PressKey(name);
+                    foreach (var key in (name + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries)) Host.PressKey(key);
                     return null;
                 case "wait":
                     if (!Number(name, out var seconds)) return "not a number: " + name;
@@ -131,7 +132,7 @@ namespace PlayerHost
                 case "aggregate":
                     return ChatManagerExtensions.AggregateChatLines();
                 default:
-                    return "commands: click NAME, hover NAME, leave NAME, type NAME TEXT, toggle NAME, slide NAME VALUE, pick NAME INDEX, key NAME, wait SECONDS, look, verify [fix], aggregate, quit";
+                    return "commands: click NAME [N], hover NAME, leave NAME, type NAME TEXT, toggle NAME, slide NAME VALUE, pick NAME INDEX, key NAME [NAME...], wait SECONDS, look, verify [fix], aggregate, quit";
             }
         }
 

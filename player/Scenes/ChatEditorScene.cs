@@ -1,3 +1,4 @@
+// Stand-in for Unity's ChatEditor scene file: builds its objects in code.
 using System.Collections.Generic;
 using Chat;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for Unity's End scene file: builds its objects in code.
 using UnityEngine;
 
 namespace PlayerHost

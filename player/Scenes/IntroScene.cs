@@ -1,3 +1,4 @@
+// Stand-in for Unity's Intro scene file: builds its objects in code.
 using Assets.PrototypingKit;
 using UnityEngine;
 

@@ -50,10 +50,10 @@ public class Kid : Character
 
         Singleton<GameManager>.Instance.UserInfo.HasInteracted[(int)CharacterName]++;
 
-        Singleton<InterfaceManager>.Instance.StartChat(Resources.Load(path) as TextAsset);
-        
         // Ensure that any history is cleared up
         Singleton<ChatManager>.Instance.ClearHistory();
+        
+        Singleton<InterfaceManager>.Instance.StartChat(Resources.Load(path) as TextAsset);
     }
 
     public void OnPlayerSelectGamePieceEvent(GamePieces whichPiece)

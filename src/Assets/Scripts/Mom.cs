@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class Mom : Character
 {
-    void Start()
+    void Awake()
     {
         Singleton<EventManager>.Instance.DayStartEvent.AddListener(OnDayStartEvent);
         

@@ -170,7 +170,7 @@ public class ChatEditor : Singleton<ChatEditor> {
         CurrentTable = new ChatManagerExtensions.ChatLineTable();
         _originalTable = new ChatManagerExtensions.ChatLineTable();
         CurrentTable = ((ChatManagerExtensions.ChatLineTable) ChatManagerExtensions.LoadTableOverwrite(file, CurrentTable));
-        _originalTable = CurrentTable;
+        _originalTable = (ChatManagerExtensions.ChatLineTable) ChatManagerExtensions.LoadTableOverwrite(file, _originalTable);
     }
 
     public void Refresh() {
