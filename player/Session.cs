@@ -1,3 +1,4 @@
+// Stand-in for the Unity player: registers the scenes, runs the frame loop and turns typed commands into clicks, keys and edits.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Stand-in for Unity's Main scene file: builds its objects in code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -463,30 +464,8 @@ namespace PlayerHost
         private static void BuildOptions(GameObject hud)
         {
             var options = Kit.Add<OptionsModule>("OptionsModule");
-            var panel = Kit.Obj("OptionsPanel", hud, false);
+            var panel = MenuScene.OptionsPanel(options, hud);
             Kit.Button("Options", hud, () => panel.SetActive(!panel.activeSelf));
-            options.AutoModeAlwaysAvailableToggle = Kit.Add<Toggle>("AutoModeAlwaysAvailable", panel);
-            options.AutoModeAlwaysAvailableToggle.onValueChanged.AddListener(options.SetAutoDisplayModeSetting);
-            options.AutoSkipSeenDialogueToggle = Kit.Add<Toggle>("SkipSeenDialogue", panel);
-            options.AutoSkipSeenDialogueToggle.onValueChanged.AddListener(options.SetAutoSkipSeenDialogueSetting);
-            options.AutoModeDelayMillisSlider = Slider("AutoDelay", panel, 500f, 5000f, true, options.SetAutoDisplayDelay);
-            options.TextDelayMillisSlider = Slider("TextDelay", panel, 0f, 100f, true, options.SetTextDisplayDelay);
-            options.MasterVolumeSlider = Slider("MasterVolume", panel, -80f, 0f, false, options.SetMasterVolume);
-            options.MusicVolumeSlider = Slider("MusicVolume", panel, -80f, 0f, false, options.SetMusicVolume);
-            options.FxVolumeSlider = Slider("FxVolume", panel, -80f, 0f, false, options.SetEffectsVolume);
-            options.AmbientVolumeSlider = Slider("AmbientVolume", panel, -80f, 0f, false, options.SetAmbientVolume);
-            Kit.Button("ResetOptions", panel, options.SaveDefaultAndLoad);
-            Kit.Button("CloseOptions", panel, () => panel.SetActive(false));
-        }
-
-        private static Slider Slider(string name, GameObject parent, float min, float max, bool wholeNumbers, UnityAction<float> onChange)
-        {
-            var slider = Kit.Add<Slider>(name, parent);
-            slider.minValue = min;
-            slider.maxValue = max;
-            slider.wholeNumbers = wholeNumbers;
-            slider.onValueChanged.AddListener(onChange);
-            return slider;
         }
 
         private static AlphaFadeOut Fade(string name, GameObject parent, float seconds)

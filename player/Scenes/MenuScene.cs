@@ -67,8 +67,13 @@ namespace PlayerHost
             deleteSaves.gameObject.AddComponent<ToggleTargetOnClick>().TargetGameObject = confirm;
 
             var module = Kit.Add<OptionsModule>("OptionsModule", canvas);
-            var panel = Kit.Obj("OptionsPanel", canvas, false);
-            options.gameObject.AddComponent<ToggleTargetOnClick>().TargetGameObject = panel;
+            options.gameObject.AddComponent<ToggleTargetOnClick>().TargetGameObject = OptionsPanel(module, canvas);
+        }
+
+        /// The options panel of OptionsModule, as the Menu and Main scenes hold it.
+        public static GameObject OptionsPanel(OptionsModule module, GameObject parent)
+        {
+            var panel = Kit.Obj("OptionsPanel", parent, false);
             module.AutoModeAlwaysAvailableToggle = Toggle("AutoModeAlwaysAvailable", panel, module.SetAutoDisplayModeSetting);
             module.AutoSkipSeenDialogueToggle = Toggle("SkipSeenDialogue", panel, module.SetAutoSkipSeenDialogueSetting);
             module.AutoModeDelayMillisSlider = Slider("AutoDelay", panel, 500f, 5000f, true, module.SetAutoDisplayDelay);
@@ -79,6 +84,7 @@ namespace PlayerHost
             module.AmbientVolumeSlider = Slider("AmbientVolume", panel, -80f, 0f, false, module.SetAmbientVolume);
             Kit.Button("ResetOptions", panel, module.SaveDefaultAndLoad);
             Kit.Button("CloseOptions", panel, panel.AddComponent<ToggleScript>().Toggle);
+            return panel;
         }
 
         /// The audio manager as its prefab holds it: three mixers, one AudioSource object per track, placeholder clips.
