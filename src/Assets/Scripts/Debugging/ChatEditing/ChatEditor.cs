@@ -358,7 +358,7 @@ public class ChatEditor : Singleton<ChatEditor> {
         {
             Text         = CurrentTable.Text[which],
             Name         = CurrentTable.Name[which],
-            Notify       = CurrentTable.NotificationLines != null && CurrentTable.NotificationLines.Contains(which),
+            Notify       = CurrentTable.NotificationLines.Contains(which),
             LeftMoodA    = 0,
             LeftMoodB    = 0,
             RightMoodD   = 0,
