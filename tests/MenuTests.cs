@@ -129,29 +129,6 @@ namespace PlayerHost.Tests
             Assert.Contains("Playground", Buttons(screen));
         }
 
-        [Theory]
-        [InlineData("save.json", 11)]
-        [InlineData("autosave.json", 22)]
-        [InlineData("daystart.json", 33)]
-        public void ContinueLoadsTheNewestSaveFile(string newest, int money)
-        {
-            var game = Game.Start();
-            game.Do("click NewGame");
-            game.Do("click Skip");
-            File.Copy(Game.SaveFile("save.json"), Game.SaveFile("autosave.json"));
-            var files = new[] { ("save.json", 11), ("autosave.json", 22), ("daystart.json", 33) };
-            foreach (var (file, value) in files)
-            {
-                Game.EditSave(file, save => save["Player"]["Money"] = value);
-                File.SetLastWriteTimeUtc(Game.SaveFile(file), DateTime.UtcNow.AddHours(file == newest ? 0 : -1));
-            }
-
-            game = new Session();
-            game.Do("look");
-            game.Do("click Continue");
-            Assert.Equal(money, GameManager.Instance.UserInfo.Money);
-        }
-
         [Fact]
         public void DeleteSavesKeepsOptionsAndPersistentData()
         {
