@@ -1,5 +1,6 @@
 // Part of the stand-in for Unity's scenes: helpers that make objects the way a scene file would hold them.
 using System.Collections.Generic;
+using Assets.PrototypingKit;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -51,6 +52,23 @@ namespace PlayerHost
             var button = go.AddComponent<Button>();
             if (onClick != null) button.onClick.AddListener(onClick);
             return button;
+        }
+
+        /// A slideshow of placeholder slides name1..nameN shown on its own image; a delay of 0 takes the common delay.
+        public static SlideshowPlayer Slideshow(string name, GameObject parent, float delay, float[] delays, bool[] fades, AlphaFadeOut fade = null, bool active = true)
+        {
+            var image = Image(name, parent, active);
+            var player = image.gameObject.AddComponent<SlideshowPlayer>();
+            player.Images = new Sprite[delays.Length];
+            for (var i = 0; i < delays.Length; i++) player.Images[i] = Sprite(name + (i + 1));
+            player.DelayOverride = delays;
+            player.FadeTrigger = fades;
+            player.CurrentImage = image;
+            player.Delay = delay;
+            player.Fade = fade;
+            player.OnStart = new UnityEvent();
+            player.OnFinish = new UnityEvent();
+            return player;
         }
 
         public static Sprite Sprite(string name)

@@ -11,14 +11,7 @@ namespace PlayerHost
             var end = Kit.Add<EndManager>("EndManager", canvas);
             end.AutoExitTime = 15f;
 
-            var slideshow = Kit.Add<SlideshowPlayer>("EndSlideshow", canvas);
-            slideshow.CurrentImage = Kit.Image("EndSlide", slideshow.gameObject);
-            slideshow.Images = new[] { Kit.Sprite("TheEnd"), Kit.Sprite("Credits") };
-            slideshow.DelayOverride = new[] { 0f, 0f };
-            slideshow.FadeTrigger = new[] { false, false };
-            slideshow.Delay = 2f;
-            slideshow.OnStart = new UnityEngine.Events.UnityEvent();
-            slideshow.OnFinish = new UnityEngine.Events.UnityEvent();
+            var slideshow = Kit.Slideshow("End", canvas, 2f, new[] { 0f, 0f }, new[] { false, false });
             slideshow.OnStart.AddListener(end.StartAutoExitTimer);
             slideshow.OnFinish.AddListener(end.EnableCursor);
 

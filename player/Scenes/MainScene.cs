@@ -486,21 +486,12 @@ namespace PlayerHost
         /// A slideshow of three placeholder slides; without an OnFinish of its own it rewinds and hides when done.
         private static GameObject Slideshow(string name, GameObject parent, AlphaFadeOut fade, UnityAction onFinish)
         {
-            var image = Kit.Image(name, parent, onFinish != null);
-            var player = image.gameObject.AddComponent<SlideshowPlayer>();
-            player.Images = Enumerable.Range(1, 3).Select(i => Kit.Sprite(name + i)).ToArray();
-            player.DelayOverride = new float[3];
-            player.FadeTrigger = new[] { false, true, true };
-            player.CurrentImage = image;
-            player.Delay = 1.5f;
-            player.Fade = fade;
-            player.OnStart = new UnityEvent();
-            player.OnFinish = new UnityEvent();
+            var player = Kit.Slideshow(name, parent, 1.5f, new float[3], new[] { false, true, true }, fade, onFinish != null);
             if (onFinish != null)
                 player.OnFinish.AddListener(onFinish);
             else
                 player.OnFinish.AddListener(() => { player.Reset(); player.gameObject.SetActive(false); });
-            return image.gameObject;
+            return player.gameObject;
         }
 
         private static void EnsureSaveFileManager()
