@@ -32,7 +32,6 @@ namespace PlayerHost
             CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
             Kit.Hovers.Clear();
             Host.Reset();
-            UnityEngine.Random.InitState(0);
             Host.Start(startScene);
         }
 

@@ -17,15 +17,19 @@ namespace PlayerHost.Tests
 
         public static string Saves { get; private set; }
 
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "dana-tests-" + Environment.ProcessId);
+
         public static Session Start(string scene = "Menu")
         {
-            var root = Path.Combine(Path.GetTempPath(), "dana-tests", Guid.NewGuid().ToString("N"));
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
+            var root = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Data = Path.Combine(root, "src");
             Saves = Path.Combine(root, "saves");
             Copy(Path.Combine(RepoSource, "Resources"), Path.Combine(Data, "Resources"));
             Directory.CreateDirectory(Saves);
             Application.dataPath = Data;
             Application.persistentDataPath = Saves;
+            UnityEngine.Random.InitState(0);
             return new Session(scene);
         }
 

@@ -38,10 +38,6 @@ namespace PlayerHost
             var gameManager = Kit.Add<GameManager>("GameManager");
             gameManager.Json = Resources.Load("JSON/player") as TextAsset;
             gameManager.AudioManagerPrefab = MenuScene.AudioManagerPrefab();
-            gameManager.SaveManagerPrefab = Kit.Prefab(SaveFileManagerObject());
-            var debugController = Kit.Obj("DebugGameController");
-            debugController.AddComponent<DebugGameController>();
-            gameManager.DebugGameControllerPrefab = Kit.Prefab(debugController);
             gameManager.Kids = new List<Kid>();
 
             var turnHelper = Kit.Add<TurnHelper>("TurnHelper");
@@ -180,7 +176,6 @@ namespace PlayerHost
                 Kit.Text("Choice" + (i + 1) + "Text", choice);
                 choiceSet.ChoiceButtons[i] = choice;
             }
-            choiceSet.Positions = choiceSet.ChoiceButtons.Select(c => c.GetComponent<RectTransform>().anchoredPosition3D).ToArray();
 
             /* teaching: one teacher per game piece, inactive until the delegator picks one	*/
             var teachers = Kit.Obj("Teachers");
@@ -497,12 +492,7 @@ namespace PlayerHost
         private static void EnsureSaveFileManager()
         {
             if (UnityEngine.Object.FindObjectOfType<SaveFileManager>() == null)
-                SaveFileManagerObject();
-        }
-
-        private static GameObject SaveFileManagerObject()
-        {
-            return Kit.Add<SaveFileManager>("SaveFileManager").gameObject;
+                Kit.Add<SaveFileManager>("SaveFileManager");
         }
     }
 

@@ -42,14 +42,5 @@ namespace Assets.PrototypingKit
                 _rectTransform.anchoredPosition = _restPosition;
             }
         }
-
-        private void OnDisable()
-        {
-            if (_timeLeft > 0f)
-            {
-                _timeLeft = 0f;
-                _rectTransform.anchoredPosition = _restPosition;
-            }
-        }
     }
 }

@@ -3,11 +3,10 @@ using UnityEngine;
 namespace Assets.PrototypingKit
 {
     /// <summary>
-    /// Moves its object to and fro along Axis on a sine wave around where it stood at the last Reset.
+    /// Moves its object from side to side on a sine wave around where it stood at the last Reset.
     /// </summary>
     public class SinWaveMove : MonoBehaviour
     {
-        public Vector3 Axis = Vector3.right;
         public float Amplitude = 1f;
         public float Frequency = 1f;
 
@@ -28,7 +27,7 @@ namespace Assets.PrototypingKit
         private void Update()
         {
             _time += Time.deltaTime;
-            transform.position = _origin + Axis * (Amplitude * Mathf.Sin(2f * Mathf.PI * Frequency * _time));
+            transform.position = _origin + Vector3.right * (Amplitude * Mathf.Sin(2f * Mathf.PI * Frequency * _time));
         }
     }
 }

@@ -19,7 +19,6 @@ public class MultipleChoiceSet : MonoBehaviour {
 
     void Start()
     {
-        gameObject.SetActive(false);
         _currentColorIndex = Random.Range(0, SpriteSetsA.Length);
         ChangeSpriteSet(_currentColorIndex);
 
@@ -27,6 +26,7 @@ public class MultipleChoiceSet : MonoBehaviour {
         var list = new System.Collections.Generic.List<Vector3>();
         ChoiceButtons.ToList().ForEach(button =>  list.Add(button.GetComponent<RectTransform>().anchoredPosition3D));
         Positions = list.ToArray();
+        gameObject.SetActive(false);
 
     }
 

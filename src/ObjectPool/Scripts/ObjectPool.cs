@@ -48,17 +48,11 @@ namespace Assets.ObjectPool.Scripts
         }
 
         /// <summary>
-        /// Puts a spawned object back in its pool, switched off; destroys anything the pool did not spawn.
+        /// Puts a spawned object back in its pool, switched off.
         /// </summary>
         public static void Recycle(GameObject obj)
         {
-            GameObject prefab;
-            if (!Instance._spawnedObjects.TryGetValue(obj, out prefab))
-            {
-                Destroy(obj);
-                return;
-            }
-
+            var prefab = Instance._spawnedObjects[obj];
             Instance._spawnedObjects.Remove(obj);
             obj.SetActive(false);
             Instance._pooledObjects[prefab].Add(obj);
