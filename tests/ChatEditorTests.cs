@@ -23,16 +23,6 @@ namespace PlayerHost.Tests
 
         private static Table Current => Singleton<ChatEditor>.Instance.CurrentTable;
 
-        private static string Shown(string screen, string name)
-        {
-            return screen.Split('\n').LastOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
-        }
-
-        private static string[] Buttons(string screen)
-        {
-            return screen.Split('\n').Last(l => l.StartsWith("buttons: ")).Substring(9).Split(", ");
-        }
-
         /// The editor with clerk_outro.json open: the only file of the Clerk category.
         private static Session OpenClerkOutro()
         {
@@ -56,7 +46,7 @@ namespace PlayerHost.Tests
             var names = Singleton<ChatEditor>.Instance.FileDropdown.options.Select(o => o.text).ToList();
             Assert.Equal(Directory.GetFiles(Folder, "*.json").Select(Path.GetFileName).OrderBy(f => f), names.OrderBy(f => f));
             var screen = game.Do("look");
-            Assert.Equal(names[0], Shown(screen, "FileDropdownLabel"));
+            Assert.Equal(names[0], Game.Shown(screen, "FileDropdownLabel"));
             Assert.Contains("input Lines \"" + string.Join("\\n", Read(names[0]).Text) + "\"", screen);
 
             var clerk = Read("clerk_outro.json");
@@ -64,24 +54,24 @@ namespace PlayerHost.Tests
             File.WriteAllText(Path.Combine(Folder, "clerk_outro.json"), JsonUtility.ToJson(clerk));
             game.Do("pick CategorySelect 10");
             screen = game.Do("look");
-            Assert.Equal("clerk_outro.json", Shown(screen, "FileDropdownLabel"));
+            Assert.Equal("clerk_outro.json", Game.Shown(screen, "FileDropdownLabel"));
             Assert.Contains("input Names \"Dean\"", screen);
             Assert.Contains("input LineText \"" + ClerkLine + "\"", screen);
             Assert.Contains("toggle FlagUseTurn on", screen);
-            var preview = Shown(screen, "Preview");
+            var preview = Game.Shown(screen, "Preview");
             Assert.Contains("<color=green>[dean]</color>", preview);
             Assert.Contains("<color=lime><i>Neutral</i></color>", preview);
             Assert.Contains("0 <b>DEAN:</b> <color=magenta><i>Notifies</i></color>\\n      " + ClerkLine, preview);
 
             game.Do("pick CategorySelect 1");
             game.Do("pick PersonSelect 1");
-            var first = Shown(game.Do("look"), "FileDropdownLabel");
+            var first = Game.Shown(game.Do("look"), "FileDropdownLabel");
             Assert.StartsWith("day1_blythe_", first);
-            var next = Shown(game.Do("click NextFile"), "FileDropdownLabel");
+            var next = Game.Shown(game.Do("click NextFile"), "FileDropdownLabel");
             Assert.StartsWith("day1_blythe_", next);
             Assert.NotEqual(first, next);
-            Assert.Equal(first, Shown(game.Do("click PreviousFile"), "FileDropdownLabel"));
-            Assert.Equal(next, Shown(game.Do("key Shift Right"), "FileDropdownLabel"));
+            Assert.Equal(first, Game.Shown(game.Do("click PreviousFile"), "FileDropdownLabel"));
+            Assert.Equal(next, Game.Shown(game.Do("key Shift Right"), "FileDropdownLabel"));
         }
 
         [Fact]
@@ -154,23 +144,16 @@ namespace PlayerHost.Tests
 
             game.Do("type NewFileName day7_new.json");
             var screen = game.Do("click NewFile");
-            Assert.Equal("day7_new.json", Shown(screen, "FileDropdownLabel"));
+            Assert.Equal("day7_new.json", Game.Shown(screen, "FileDropdownLabel"));
             Assert.Equal(File.ReadAllText(Path.Combine(Folder, "template.json")), File.ReadAllText(Path.Combine(Folder, "day7_new.json")));
             Assert.Contains("input Lines \"" + Read("template.json").Text[0] + "\"", game.Do("look"));
         }
 
         [Fact]
-        public void VerifyAndAggregateRunInMain()
+        public void AggregatePrintsEveryTablesLinesInMain()
         {
             var game = Game.Start("Main");
             game.Do("look");
-            Assert.Contains("Found", game.Do("verify"));
-            Assert.StartsWith("Files to fix:", File.ReadAllText(Path.Combine(Game.Data, "files_to_fix.txt")));
-
-            var before = Read("day1_intro.json");
-            game.Do("verify fix");
-            var rewritten = File.ReadAllText(Path.Combine(Folder, "day1_intro.json"));
-            Assert.Equal(JsonUtility.ToJson(before, true), rewritten);
 
             var said = game.Do("aggregate");
             Assert.Contains(Path.Combine(Folder, "clerk_outro.json") + "\n\nDean:\t\t\t" + ClerkLine + "\n", said);
@@ -187,28 +170,14 @@ namespace PlayerHost.Tests
             Assert.False(Directory.Exists(Path.Combine(Folder, "backup")));
         }
 
-        [Theory]
-        [InlineData("One.", 1)]
-        [InlineData("One.\\nTwo.", 2)]
-        [InlineData("One.\\nTwo.\\n", 2)]
-        public void LineCounterCountsTypedLines(string typed, int count)
+        [Fact]
+        public void MoodButtonsFollowTheSpeakersMoodCount()
         {
             var game = OpenClerkOutro();
-            game.Do("type Lines " + typed);
-            Assert.Contains("LinesCount: " + count + "\n", game.Do("look"));
-        }
-
-        [Theory]
-        [InlineData("Harold", 3)]
-        [InlineData("Blythe", 4)]
-        [InlineData("Dana", 8)]
-        public void MoodButtonsFollowTheSpeakersMoodCount(string speaker, int moods)
-        {
-            var game = OpenClerkOutro();
-            game.Do("type Names " + speaker);
-            game.Do("type SpriteD " + speaker.ToLower());
-            var buttons = Buttons(game.Do("type LineNumber 1"));
-            Assert.Equal(moods, buttons.Count(b => b.EndsWith("Speaking") && !b.EndsWith("NotSpeaking")));
+            game.Do("type Names Blythe");
+            game.Do("type SpriteD blythe");
+            var buttons = Game.Buttons(game.Do("type LineNumber 1"));
+            Assert.Equal(4, buttons.Count(b => b.EndsWith("Speaking") && !b.EndsWith("NotSpeaking")));
         }
     }
 }

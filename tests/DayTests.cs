@@ -22,12 +22,6 @@ namespace PlayerHost.Tests
             return string.Concat(commands.Select(game.Do));
         }
 
-        private static string[] Buttons(string screen)
-        {
-            var line = screen.Split('\n').Last(l => l.StartsWith("buttons: "));
-            return line.Substring("buttons: ".Length).Split(", ");
-        }
-
         private static GameObject Find(string name)
         {
             return Host.Objects.First(o => o.name == name);
@@ -71,7 +65,7 @@ namespace PlayerHost.Tests
             Assert.Contains("Dialogue: Hi! I'm", screen);
             Assert.DoesNotContain("Blythe.", screen);
             Assert.Contains("Name: Blythe", screen);
-            Assert.Contains("Auto", Buttons(screen));
+            Assert.Contains("Auto", Game.Buttons(screen));
             Assert.Equal(0, Mood("SpritesRightD", "blythe"));
             Assert.Contains("Dialogue: Hi! I'm Blythe.", game.Do("click Dialogue"));
             screen = game.Do("click Dialogue");
@@ -96,7 +90,7 @@ namespace PlayerHost.Tests
             };
             foreach (var (place, here, music) in places)
             {
-                Assert.Equal(here, string.Join(" ", Buttons(game.Do("click " + place)).Where(people.Contains)));
+                Assert.Equal(here, string.Join(" ", Game.Buttons(game.Do("click " + place)).Where(people.Contains)));
                 Assert.Equal(music, AudioManager.Instance.MusicMixerState);
                 game.Do("click Map");
                 Assert.Equal(AudioManager.MusicState.DayLoop, AudioManager.Instance.MusicMixerState);
@@ -111,9 +105,9 @@ namespace PlayerHost.Tests
             var screen = Run(game, BlythesJournal);
             Assert.Contains("KidInfoTitle: Blythe\nKidInfoText: ???", screen);
             Assert.Equal(1, Player.HasInteracted[Blythe]);
-            Assert.Contains("BlytheInfo", Buttons(game.Do("click KidList")));
+            Assert.Contains("BlytheInfo", Game.Buttons(game.Do("click KidList")));
             Assert.Contains("Dialogue: Oh no, I don't have any game pieces.", game.Do("click NoPieces"));
-            Assert.DoesNotContain("Dialogue", Buttons(game.Do("click Dialogue")));
+            Assert.DoesNotContain("Dialogue", Game.Buttons(game.Do("click Dialogue")));
             Assert.Contains("Dialogue: Hi again, Dana!", game.Do("click Blythe"));
             Assert.Equal(2, Player.HasInteracted[Blythe]);
         }
@@ -131,7 +125,7 @@ namespace PlayerHost.Tests
             var heights = Enumerable.Range(1, 3).Select(i => Find("Choice" + i).GetComponent<RectTransform>().anchoredPosition3D.y).OrderBy(y => y);
             Assert.Equal(new[] { -100f, 0f, 100f }, heights);
             Run(game, "click Choice1", "click Choice2", "click Choice3", "click Dialogue");
-            Assert.Contains("GameZone", Buttons(game.Do("click Dialogue")));
+            Assert.Contains("GameZone", Game.Buttons(game.Do("click Dialogue")));
             Assert.Equal(0, Player.GamePieces[Dice]);
             Assert.True(BlytheKnowsYahtzee);
             screen = Run(game, "click GameZone", "click Dialogue", "click Dialogue", "click Dialogue", "click Dialogue", "click Dialogue", "click Dialogue");
@@ -140,7 +134,7 @@ namespace PlayerHost.Tests
             Assert.Equal(new[] { Blythe }, Player.Friends);
             Assert.True(Find("BlytheSticker1").GetComponent<Image>().enabled);
             Assert.Equal(4, Player.TurnsRemaining);
-            Assert.DoesNotContain("Blythe", Buttons(game.Do("click Playground")));
+            Assert.DoesNotContain("Blythe", Game.Buttons(game.Do("click Playground")));
         }
 
         [Fact]
@@ -155,7 +149,7 @@ namespace PlayerHost.Tests
             Assert.Contains("Purse: $0.15", screen);
             Assert.Equal(1, Player.GamePieces[Dice]);
             Assert.Contains("Dialogue: Thanks for shopping! Come again.", game.Do("click Leave"));
-            Assert.Contains("KimmysHome", Buttons(game.Do("click Dialogue")));
+            Assert.Contains("KimmysHome", Game.Buttons(game.Do("click Dialogue")));
             Assert.Equal(4, Player.TurnsRemaining);
         }
 
@@ -165,9 +159,9 @@ namespace PlayerHost.Tests
             var game = Game.ToDayOneMap();
             var screen = Run(game, "click Home", "click Mom", "click Dialogue", "click Dialogue");
             Assert.True(screen.Contains("Sorry, honey, I didn't find anything.") || screen.Contains("Here, I found a "));
-            for (var i = 0; i < 3 && !Buttons(screen).Contains("KimmysHome"); i++) screen = game.Do("click Dialogue");
+            for (var i = 0; i < 3 && !Game.Buttons(screen).Contains("KimmysHome"); i++) screen = game.Do("click Dialogue");
             Assert.Equal(4, Player.TurnsRemaining);
-            Assert.DoesNotContain("Mom", Buttons(game.Do("click Home")));
+            Assert.DoesNotContain("Mom", Game.Buttons(game.Do("click Home")));
         }
 
         [Fact]
@@ -199,16 +193,16 @@ namespace PlayerHost.Tests
         {
             var game = Game.ToDayOneMap();
             Run(game, "click Options", "toggle AutoModeAlwaysAvailable", "click CloseOptions", "click Playground");
-            Assert.DoesNotContain("Auto", Buttons(game.Do("click Blythe")));
-            Assert.DoesNotContain("Auto", Buttons(Run(game, "click Dialogue", "click Dialogue", "click NoPieces")));
+            Assert.DoesNotContain("Auto", Game.Buttons(game.Do("click Blythe")));
+            Assert.DoesNotContain("Auto", Game.Buttons(Run(game, "click Dialogue", "click Dialogue", "click NoPieces")));
             game.Do("click Dialogue");
             var screen = Run(game, "click Jimmy", "click Dialogue", "click Dialogue", "click NoPieces");
-            Assert.Contains("Auto", Buttons(screen));
+            Assert.Contains("Auto", Game.Buttons(screen));
             game.Do("click Auto");
-            Assert.DoesNotContain("Dialogue", Buttons(game.Do("wait 1")));
+            Assert.DoesNotContain("Dialogue", Game.Buttons(game.Do("wait 1")));
             Run(game, "click Options", "toggle SkipSeenDialogue", "click CloseOptions");
-            Assert.Contains("Dialogue", Buttons(Run(game, "click AnthonyAmber", "click Dialogue", "click Dialogue", "click NoPieces")));
-            Assert.DoesNotContain("Dialogue", Buttons(game.Do("wait 1")));
+            Assert.Contains("Dialogue", Game.Buttons(Run(game, "click AnthonyAmber", "click Dialogue", "click Dialogue", "click NoPieces")));
+            Assert.DoesNotContain("Dialogue", Game.Buttons(game.Do("wait 1")));
         }
 
         [Fact]
@@ -227,13 +221,13 @@ namespace PlayerHost.Tests
         {
             var game = DayOneWith(save => save["Player"]["Money"] = 5);
             var screen = Run(game, "click Downtown", "click Dean", "click Dialogue", "click BuyDice");
-            Assert.Contains("BuyDice", Buttons(screen));
+            Assert.Contains("BuyDice", Game.Buttons(screen));
             Assert.Equal(5, Player.Money);
             Assert.Equal(0, Player.GamePieces[Dice]);
-            Assert.Contains("Dean", Buttons(game.Do("click Leave")));
+            Assert.Contains("Dean", Game.Buttons(game.Do("click Leave")));
             screen = game.Do("click Dean");
-            Assert.Contains("Leave", Buttons(screen));
-            Assert.DoesNotContain("Dialogue", Buttons(screen));
+            Assert.Contains("Leave", Game.Buttons(screen));
+            Assert.DoesNotContain("Dialogue", Game.Buttons(screen));
             Assert.Equal(5, Player.TurnsRemaining);
         }
 
@@ -268,8 +262,8 @@ namespace PlayerHost.Tests
             var screen = Run(game, BlythesJournal);
             Assert.Contains("KidInfoText: Knows:\\nYahtzee\\n", screen);
             Assert.Contains("Dialogue: I already know how to play Yahtzee!", game.Do("click Dice"));
-            Assert.Contains("Back", Buttons(game.Do("click Dialogue")));
-            Assert.DoesNotContain("Dialogue", Buttons(game.Do("click Back")));
+            Assert.Contains("Back", Game.Buttons(game.Do("click Dialogue")));
+            Assert.DoesNotContain("Dialogue", Game.Buttons(game.Do("click Back")));
             Assert.Equal(1, Player.GamePieces[Dice]);
             Assert.Equal(5, Player.TurnsRemaining);
         }
@@ -281,7 +275,7 @@ namespace PlayerHost.Tests
             Run(game, BlythesJournal);
             Run(game, "click Dice", "click Dialogue", "click Dialogue");
             var screen = Run(game, "click Choice2", "click Choice2", "click Choice3", "click Dialogue", "click Dialogue");
-            Assert.Contains("KimmysHome", Buttons(screen));
+            Assert.Contains("KimmysHome", Game.Buttons(screen));
             Assert.Equal(4, Player.TurnsRemaining);
             Assert.Equal(1, Player.GamePieces[Dice]);
             Assert.Empty(Player.Friends);
@@ -300,7 +294,7 @@ namespace PlayerHost.Tests
             Assert.Contains("Slot1: Dice\nSlot2: Dice\nSlot3: Dice\nSlot4: Chalk\nSlot5: Chalk\nSlot6: Chalk", screen);
             screen = game.Do("click NextPage");
             Assert.Contains("Slot1: Chalk\nSlot2: Chalk\nSlot3: \n", screen);
-            Assert.DoesNotContain("NextPage", Buttons(screen));
+            Assert.DoesNotContain("NextPage", Game.Buttons(screen));
             Assert.Contains("Slot1: Dice", game.Do("click PreviousPage"));
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,18 @@ namespace PlayerHost.Tests
                 game.Do(command);
             }
             return game;
+        }
+
+        /// The buttons that can be clicked on a printed screen.
+        public static string[] Buttons(string screen)
+        {
+            return screen.Split('\n').Last(l => l.StartsWith("buttons: ")).Substring("buttons: ".Length).Split(", ", StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// What a printed screen last shows in the text NAME, or null.
+        public static string Shown(string screen, string name)
+        {
+            return screen.Split('\n').LastOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
         }
 
         public static string SaveFile(string name)

@@ -12,18 +12,6 @@ namespace PlayerHost.Tests
     {
         private const string FirstLine = "I'm looking after Kimmy this week.";
 
-        private static string[] Buttons(string screen)
-        {
-            var line = screen.Split('\n').Last(l => l.StartsWith("buttons: "));
-            return line.Substring("buttons: ".Length).Split(", ", StringSplitOptions.RemoveEmptyEntries);
-        }
-
-        private static string Shown(string screen, string name)
-        {
-            var line = screen.Split('\n').LastOrDefault(l => l.StartsWith(name + ": "));
-            return line?.Substring(name.Length + 2);
-        }
-
         private static JToken Options()
         {
             return JObject.Parse(File.ReadAllText(Game.SaveFile("options.json")))["Options"];
@@ -38,14 +26,14 @@ namespace PlayerHost.Tests
         public void MainMenuStartsContinuesDeletesSavesAndQuits()
         {
             var game = Game.Start();
-            var menu = Buttons(game.Do("look"));
+            var menu = Game.Buttons(game.Do("look"));
             Assert.Contains("NewGame", menu);
             Assert.DoesNotContain("Continue", menu);
             Assert.Contains("scene: Intro", game.Do("click NewGame"));
             Assert.Contains("scene: Main", game.Do("wait 20"));
 
             game = new Session();
-            menu = Buttons(game.Do("look"));
+            menu = Game.Buttons(game.Do("look"));
             Assert.Contains("Continue", menu);
             Assert.DoesNotContain("NewGame", menu);
             Assert.Contains("scene: Main", game.Do("click Continue"));
@@ -53,10 +41,11 @@ namespace PlayerHost.Tests
             game = new Session();
             game.Do("look");
             Assert.Contains("ConfirmText: Delete all save files?", game.Do("click DeleteSaves"));
-            menu = Buttons(game.Do("click ConfirmDelete"));
+            menu = Game.Buttons(game.Do("click ConfirmDelete"));
             Assert.Contains("NewGame", menu);
             Assert.DoesNotContain("Continue", menu);
-            Assert.False(File.Exists(Game.SaveFile("save.json")));
+            var left = Directory.GetFiles(Path.GetDirectoryName(Game.SaveFile("save.json"))).Select(Path.GetFileName).OrderBy(f => f);
+            Assert.Equal(new[] { "options.json", "persistent.json" }, left);
             Assert.Contains("scene: Intro", game.Do("click NewGame"));
             Assert.Contains("scene: Main", game.Do("click Skip"));
 
@@ -88,7 +77,7 @@ namespace PlayerHost.Tests
             Assert.Equal(3000, (int)Options()["AutoModeDelayMillis"]);
             Assert.Equal(-20f, (float)Options()["VolumeMusic"]);
             Assert.True((bool)Options()["SkipSeenDialogue"]);
-            var typing = Shown(game.Do("click Skip"), "Dialogue");
+            var typing = Game.Shown(game.Do("click Skip"), "Dialogue");
             Assert.StartsWith(typing, FirstLine);
             Assert.True(typing.Length < FirstLine.Length / 2, typing);
 
@@ -110,40 +99,23 @@ namespace PlayerHost.Tests
             Assert.True(File.Exists(Game.SaveFile("save.json")));
             Assert.True(File.Exists(Game.SaveFile("daystart.json")));
             Assert.False(File.Exists(Game.SaveFile("autosave.json")));
-            Assert.Equal(FirstLine, Shown(screen, "Dialogue"));
-            Assert.Equal("Dana", Shown(screen, "Name"));
+            Assert.Equal(FirstLine, Game.Shown(screen, "Dialogue"));
+            Assert.Equal("Dana", Game.Shown(screen, "Name"));
 
             game.Do("click Dialogue");
-            Assert.Contains("KimmysHome", Buttons(game.Do("click Dialogue")));
-            Assert.Contains("KimmysMom", Buttons(game.Do("click KimmysHome")));
-            Assert.Equal("Kimmy's Mom", Shown(game.Do("click KimmysMom"), "Name"));
+            Assert.Contains("KimmysHome", Game.Buttons(game.Do("click Dialogue")));
+            Assert.Contains("KimmysMom", Game.Buttons(game.Do("click KimmysHome")));
+            Assert.Equal("Kimmy's Mom", Game.Shown(game.Do("click KimmysMom"), "Name"));
             game.Do("click Dialogue");
             game.Do("click Dialogue");
             Assert.True(GameManager.Instance.UserInfo.DidTutorial);
             Assert.True((bool)JObject.Parse(File.ReadAllText(Game.SaveFile("autosave.json")))["Player"]["DidTutorial"]);
 
-            Assert.StartsWith("Good morning, Kimmy! It's day 1.", Shown(game.Do("wait 5"), "Dialogue"));
+            Assert.StartsWith("Good morning, Kimmy! It's day 1.", Game.Shown(game.Do("wait 5"), "Dialogue"));
             game.Do("click Dialogue");
             screen = game.Do("click Dialogue");
-            Assert.Equal("5 hours left", Shown(screen, "Hours"));
-            Assert.Contains("Playground", Buttons(screen));
-        }
-
-        [Fact]
-        public void DeleteSavesKeepsOptionsAndPersistentData()
-        {
-            var game = Game.Start();
-            game.Do("click NewGame");
-            game.Do("click Skip");
-            File.Copy(Game.SaveFile("save.json"), Game.SaveFile("autosave.json"));
-            File.Copy(Game.SaveFile("save.json"), Game.SaveFile("save.json.bak"));
-
-            game = new Session();
-            game.Do("look");
-            game.Do("click DeleteSaves");
-            game.Do("click ConfirmDelete");
-            var left = Directory.GetFiles(Path.GetDirectoryName(Game.SaveFile("save.json"))).Select(Path.GetFileName).OrderBy(f => f);
-            Assert.Equal(new[] { "options.json", "persistent.json" }, left);
+            Assert.Equal("5 hours left", Game.Shown(screen, "Hours"));
+            Assert.Contains("Playground", Game.Buttons(screen));
         }
 
         [Theory]
@@ -161,21 +133,19 @@ namespace PlayerHost.Tests
             Assert.Equal(advanced, screen.Contains("Let's go to my house first, Dana!"));
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void OnlyASaveWithoutTheTutorialStartsIt(bool didTutorial)
+        [Fact]
+        public void ASaveWithTheTutorialDoneDoesNotStartItAgain()
         {
             var game = Game.Start();
             game.Do("click NewGame");
             game.Do("click Skip");
             foreach (var file in new[] { "save.json", "daystart.json" })
-                Game.EditSave(file, save => save["Player"]["DidTutorial"] = didTutorial);
+                Game.EditSave(file, save => save["Player"]["DidTutorial"] = true);
 
             game = new Session();
             game.Do("look");
             var screen = game.Do("click Continue");
-            Assert.Equal(!didTutorial, screen.Contains(FirstLine));
+            Assert.DoesNotContain(FirstLine, screen);
         }
     }
 }

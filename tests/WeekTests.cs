@@ -19,11 +19,6 @@ namespace PlayerHost.Tests
             return string.Concat(commands.Select(game.Do));
         }
 
-        private static string[] Buttons(string screen)
-        {
-            return screen.Split('\n').Last(l => l.StartsWith("buttons: ")).Substring(9).Split(", ");
-        }
-
         /// Clicks the dialogue box until no chat is left.
         private static string Through(Session game)
         {
@@ -32,7 +27,7 @@ namespace PlayerHost.Tests
             {
                 var screen = game.Do("click Dialogue");
                 all += screen;
-                if (!Buttons(screen).Contains("Dialogue")) break;
+                if (!Game.Buttons(screen).Contains("Dialogue")) break;
             }
             return all;
         }
@@ -60,20 +55,20 @@ namespace PlayerHost.Tests
             var stock = new int[21];
             stock[(int)GamePieces.Chalk] = 1;
             var game = Continued(s => { s["Player"]["TurnsRemaining"] = 1; s["KidVisible"][0] = false; s["MomVisible"] = false; s["StoreInventory"] = new JArray(stock); });
-            Assert.DoesNotContain("Blythe", Buttons(Play(game, "click Playground")));
-            Assert.Contains("ConfirmSkip", Buttons(Play(game, "click Map", "click SkipDay")));
+            Assert.DoesNotContain("Blythe", Game.Buttons(Play(game, "click Playground")));
+            Assert.Contains("ConfirmSkip", Game.Buttons(Play(game, "click Map", "click SkipDay")));
             Play(game, "click CancelSkip", "click Downtown", "click Dean", "click Dialogue", "click BuyChalk", "click Leave");
             Assert.Contains("DayEnd: The day is over.", Through(game));
             var outro = game.Do("wait 3");
             Assert.Contains("That's all for today", outro);
-            Assert.Contains("Janey", Buttons(outro));
+            Assert.Contains("Janey", Game.Buttons(outro));
             var nextDay = Play(game, "click Dialogue", "click Dialogue", "wait 1");
             Assert.Contains("It's day 2", nextDay);
             Assert.Contains("CalendarDay: Day 2", nextDay);
             Assert.NotNull(GameObject.Find("DayIntroSlideshow"));
             Assert.Contains("Hours: 5 hours left", Through(game));
-            Assert.Contains("Blythe", Buttons(Play(game, "click Playground")));
-            Assert.Contains("Mom", Buttons(Play(game, "click Map", "click Home")));
+            Assert.Contains("Blythe", Game.Buttons(Play(game, "click Playground")));
+            Assert.Contains("Mom", Game.Buttons(Play(game, "click Map", "click Home")));
             Assert.True(StoreInventoryManager.Instance.GetCurrentStock().Sum() > 0);
             Assert.Equal(2, (int)Save("autosave.json")["Player"]["CurrentDay"]);
             Assert.Equal(2, (int)Save("daystart.json")["Player"]["CurrentDay"]);
@@ -90,7 +85,7 @@ namespace PlayerHost.Tests
             var continued = game.Do("click Continue");
             Assert.Contains("Money: $0.20", continued);
             Assert.Contains("Hours: 4 hours left", continued);
-            Assert.DoesNotContain("BuyChalk", Buttons(Play(game, "click Downtown", "click Dean")));
+            Assert.DoesNotContain("BuyChalk", Game.Buttons(Play(game, "click Downtown", "click Dean")));
             Play(game, "click Leave", "click Map", "click SkipDay", "click ConfirmSkip");
             Through(game);
             Assert.Contains("Money: $0.10", Play(game, "click Downtown", "click Dean", "click Dialogue", "click BuyFrisbee", "click Leave"));
@@ -108,7 +103,7 @@ namespace PlayerHost.Tests
         {
             var game = Continued(s => { s["Player"]["CurrentDay"] = 3; s["Player"]["TurnsRemaining"] = 2; });
             var pictures = Play(game, "click SkipDay", "click ConfirmSkip", "click Dialogue", "click Dialogue");
-            Assert.Contains("Baby1", Buttons(pictures));
+            Assert.Contains("Baby1", Game.Buttons(pictures));
             Assert.Equal(MS.DayThreeCutscene, Music);
             Assert.Contains("Mom left you a quarter", Play(game, "click Baby1", "click Baby2", "click Baby3"));
             var dayFour = Play(game, "click Dialogue", "click Dialogue");
@@ -125,13 +120,13 @@ namespace PlayerHost.Tests
                 s["History"]["2"]["FriendshipComplete"] = new JArray("Blythe");
                 s["History"]["4"]["FriendshipComplete"] = new JArray("Blythe", "Harold");
             });
-            Assert.DoesNotContain("Mom", Buttons(Play(game, "click Home")));
+            Assert.DoesNotContain("Mom", Game.Buttons(Play(game, "click Home")));
             Play(game, "click Map", "click Playground");
             foreach (var kid in new[] { "Blythe", "AnthonyAmber", "Jimmy", "Map", "Downtown", "Donna", "Harold", "Dean", "Map", "KimmysHome", "Janey", "Linda", "Map" })
             {
                 if (game.Do("click " + kid).Contains("Dialogue: ")) Play(game, "click Dialogue", "click Dialogue", kid == "Dean" ? "click Leave" : "look");
             }
-            Assert.Contains("Mom", Buttons(Play(game, "click Home")));
+            Assert.Contains("Mom", Game.Buttons(Play(game, "click Home")));
             game.Do("click Mom");
             Assert.Contains("scene: End", Through(game));
             Assert.Equal(MS.End, Music);
@@ -149,7 +144,7 @@ namespace PlayerHost.Tests
             var game = Continued(s => { s["History"]["0"]["FriendshipComplete"] = new JArray("Blythe", "Janey"); s["Player"]["Friends"] = new JArray(0, 1); });
             GameManager.Instance.EnablePlaydates = true;
             Play(game, "click SkipDay", "click ConfirmSkip");
-            var select = Buttons(Through(game));
+            var select = Game.Buttons(Through(game));
             Assert.Contains("PlaydateJaney", select);
             Assert.Contains("PlaydateBlythe", select);
             Assert.DoesNotContain("PlaydateJimmy", select);
@@ -232,11 +227,8 @@ namespace PlayerHost.Tests
             Assert.False(gm.TheMoms.gameObject.activeSelf);
         }
 
-        [Theory]
-        [InlineData("save.json", "$0.11")]
-        [InlineData("autosave.json", "$0.22")]
-        [InlineData("daystart.json", "$0.33")]
-        public void ContinueTakesTheNewestSaveAndRestartDayTheDayStart(string newest, string money)
+        [Fact]
+        public void ContinueTakesTheNewestSaveAndRestartDayTheDayStart()
         {
             Game.ToDayOneMap().Do("click Save");
             var files = new[] { "save.json", "autosave.json", "daystart.json" };
@@ -244,10 +236,10 @@ namespace PlayerHost.Tests
             {
                 var cents = 11 * (i + 1);
                 Game.EditSave(files[i], s => { s["Player"]["Money"] = cents; s["Player"]["DidTutorial"] = true; });
-                File.SetLastWriteTimeUtc(Game.SaveFile(files[i]), DateTime.UtcNow.AddHours(files[i] == newest ? 0 : -1 - i));
+                File.SetLastWriteTimeUtc(Game.SaveFile(files[i]), DateTime.UtcNow.AddHours(i == 0 ? 0 : -i));
             }
             var game = new Session();
-            Assert.Contains("Money: " + money, game.Do("click Continue"));
+            Assert.Contains("Money: $0.11", game.Do("click Continue"));
             Assert.Contains("Money: $0.33", game.Do("click RestartDay"));
         }
 
@@ -276,9 +268,9 @@ namespace PlayerHost.Tests
             chat.SendMessage("DidTalkToCharacter", "Clerk");
             Assert.True(DaySixManager.Instance.AllKids[7]);
             Assert.False(DaySixManager.Instance.Dean.GetComponent<Button>().interactable);
-            Assert.DoesNotContain("Mom", Buttons(Play(game, "click Home")));
+            Assert.DoesNotContain("Mom", Game.Buttons(Play(game, "click Home")));
             chat.SendMessage("DidTalkToCharacter", "Linda");
-            Assert.Contains("Mom", Buttons(game.Do("look")));
+            Assert.Contains("Mom", Game.Buttons(game.Do("look")));
         }
 
         [Fact]

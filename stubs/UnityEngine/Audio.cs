@@ -46,11 +46,6 @@ namespace UnityEngine
             _playing = false;
         }
 
-        public void Pause()
-        {
-            _playing = false;
-        }
-
         public void PlayOneShot(AudioClip clip)
         {
         }
@@ -79,7 +74,7 @@ namespace UnityEngine.Audio
         public AudioMixerSnapshot FindSnapshot(string name)
         {
             AudioMixerSnapshot snapshot;
-            if (!_snapshots.TryGetValue(name, out snapshot)) _snapshots[name] = snapshot = new AudioMixerSnapshot(this, name);
+            if (!_snapshots.TryGetValue(name, out snapshot)) _snapshots[name] = snapshot = new AudioMixerSnapshot(name);
             return snapshot;
         }
 
@@ -90,12 +85,9 @@ namespace UnityEngine.Audio
 
     public sealed class AudioMixerSnapshot : Object
     {
-        internal AudioMixerSnapshot(AudioMixer mixer, string name)
+        internal AudioMixerSnapshot(string name)
         {
-            audioMixer = mixer;
             this.name = name;
         }
-
-        public AudioMixer audioMixer { get; }
     }
 }

@@ -45,19 +45,9 @@ namespace UnityEngine
             return Owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void SendMessage(string methodName)
-        {
-            Owner.SendMessage(methodName);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             Owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Owner.SendMessage(methodName, value, options);
         }
     }
 
@@ -97,16 +87,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Coroutines.Where(c => c.Routine == routine).ToList()) c.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Coroutines.ToList()) c.Stop();
@@ -125,11 +105,6 @@ namespace UnityEngine
         {
             get { return _parent; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -151,12 +126,6 @@ namespace UnityEngine
         {
             get { return _parent == null ? localPosition : _parent.position + localPosition; }
             set { localPosition = _parent == null ? value : value - _parent.position; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return localRotation; }
-            set { localRotation = value; }
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)

@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
@@ -16,19 +15,9 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> Listeners = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             if (call != null) Listeners.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            Listeners.RemoveAll(d => d.Equals(call));
         }
 
         protected void Run<TCall>(Action<TCall> invoke) where TCall : Delegate
@@ -59,7 +48,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { Run<UnityAction>(a => a()); }
     }
 
@@ -67,7 +55,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { Run<UnityAction<T0>>(a => a(arg0)); }
     }
 
@@ -75,23 +62,13 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1) { Run<UnityAction<T0, T1>>(a => a(arg0, arg1)); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Run<UnityAction<T0, T1, T2>>(a => a(arg0, arg1, arg2)); }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { Run<UnityAction<T0, T1, T2, T3>>(a => a(arg0, arg1, arg2, arg3)); }
     }
 }

@@ -133,11 +133,6 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         /// Calls methodName (private too) on every behaviour of this object, if it is active; with value if the method takes one.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

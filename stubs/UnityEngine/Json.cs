@@ -42,7 +42,7 @@ namespace UnityEngine
             return (T)FromJson(json, typeof(T));
         }
 
-        public static object FromJson(string json, Type type)
+        private static object FromJson(string json, Type type)
         {
             if (string.IsNullOrWhiteSpace(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             object result;

@@ -122,21 +122,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        LeftShift, RightShift, Space, Return, Escape
+        None, Q, S, T
     }
 
     /// Keys and input buttons are pressed for one frame by Host.PressKey.
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key)
-        {
-            return Host.Keys.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return Host.Keys.Contains(key);
         }

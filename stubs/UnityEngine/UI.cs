@@ -16,11 +16,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
@@ -29,7 +25,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
@@ -54,7 +50,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return (targetGraphic != null ? targetGraphic : GetComponent<Graphic>()) as Image; }
-            set { targetGraphic = value; }
         }
     }
 
@@ -157,26 +152,14 @@ namespace UnityEngine.UI
         {
         }
 
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField] private string _text = "";
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
 
-        /// Setting a new text fires onValueChanged (not onEndEdit: the host fires that when an edit ends).
+        /// Setting the text fires nothing: the host fires onEndEdit when an edit ends.
         public string text
         {
             get { return _text; }
-            set
-            {
-                value = value ?? "";
-                if (_text == value) return;
-                _text = value;
-                onValueChanged.Invoke(value);
-            }
+            set { _text = value ?? ""; }
         }
     }
 
