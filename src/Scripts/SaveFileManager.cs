@@ -73,7 +73,7 @@ public class SaveFileManager : Singleton<SaveFileManager>
 
     public void CheckSaveFiles()
     {
-        SaveFilesExist = Profile.SaveFilePaths.Any(File.Exists);
+        SaveFilesExist = ExistingSaveFiles.Length > 0;
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class SaveFileManager : Singleton<SaveFileManager>
         CheckSaveFiles();
         if (SaveFilesExist)
         {
-            LoadFromThisFile = Profile.SaveFilePaths.Where(File.Exists).OrderBy(File.GetLastWriteTimeUtc).Last();
+            LoadFromThisFile = ExistingSaveFiles.OrderBy(File.GetLastWriteTimeUtc).Last();
         }
     }
 

@@ -99,7 +99,7 @@ namespace UnityEngine
         internal readonly List<Transform> Children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localEulerAngles;
 
         public Transform parent
         {
@@ -130,7 +130,7 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
-            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+            localEulerAngles = localEulerAngles + new Vector3(xAngle, yAngle, zAngle);
         }
 
         public Transform root

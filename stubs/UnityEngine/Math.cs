@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Mathf, Vector2, Vector3, Quaternion, Color, Rect (the members the scripts use).
+// Stand-in for Unity's math types: Mathf, Vector2, Vector3, Color, Rect (the members the scripts use).
 using System;
 
 namespace UnityEngine
@@ -135,47 +135,6 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a)
         {
             return a * d;
-        }
-    }
-
-    [Serializable]
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity
-        {
-            get { return new Quaternion(0f, 0f, 0f, 1f); }
-        }
-
-        /// Rotation by z, then x, then y degrees (Unity's order).
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return Axis(0f, 1f, 0f, y) * Axis(1f, 0f, 0f, x) * Axis(0f, 0f, 1f, z);
-        }
-
-        private static Quaternion Axis(float ax, float ay, float az, float degrees)
-        {
-            double half = degrees * Math.PI / 360.0;
-            float s = (float)Math.Sin(half);
-            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
         }
     }
 

@@ -169,11 +169,12 @@ namespace UnityEngine
             {
                 _building = false;
             }
-            foreach (GameObject go in _all.Where(go => go.Serial > before).ToList())
+            List<GameObject> built = _all.Where(go => go.Serial > before).ToList();
+            foreach (GameObject go in built)
             {
                 foreach (MonoBehaviour b in go.Components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Host).Assembly)) Cloner.FillUnset(b, 0);
             }
-            foreach (GameObject go in _all.Where(go => go.Serial > before).ToList())
+            foreach (GameObject go in built)
             {
                 foreach (MonoBehaviour b in go.Components.OfType<MonoBehaviour>().ToList()) Refresh(b);
             }
