@@ -16,6 +16,7 @@ namespace PlayerHost
                 if (Console.IsInputRedirected) Console.WriteLine("> " + line);
                 Console.Write(session.Do(line));
             }
+            session.Quit();
         }
     }
 }

@@ -45,7 +45,7 @@ namespace PlayerHost
             var rest = words.Length > 2 ? words[2] : "";
             if (verb == "quit")
             {
-                Ended = true;
+                Quit();
                 return "";
             }
             try
@@ -60,8 +60,15 @@ namespace PlayerHost
             Frames(1f);
             foreach (var gone in Kit.Hovers.Keys.Where(go => go == null).ToList()) Kit.Hovers.Remove(gone);
             Screen(output, verb == "look");
-            if (Host.QuitRequested) Ended = true;
+            if (Host.QuitRequested) Quit();
             return output.ToString();
+        }
+
+        /// Ends the run as Unity quits: the quit messages, then the open scene is closed.
+        public void Quit()
+        {
+            if (!Ended) Host.Quit();
+            Ended = true;
         }
 
         private string Run(string verb, string name, string rest)

@@ -56,7 +56,7 @@ namespace PlayerHost.Tests
         }
 
         [Fact]
-        public void OptionsChangeTheGameAreSavedOnLeavingAndReset()
+        public void OptionsChangeTheGameAreSavedOnQuitAndReset()
         {
             var game = Game.Start();
             game.Do("look");
@@ -72,19 +72,27 @@ namespace PlayerHost.Tests
             Assert.Equal(-20f, music);
             Assert.Equal(20, (int)Options()["TextDelayMillis"]);
 
-            game.Do("click NewGame");
+            game.Do("click Quit");
             Assert.Equal(100, (int)Options()["TextDelayMillis"]);
             Assert.Equal(3000, (int)Options()["AutoModeDelayMillis"]);
             Assert.Equal(-20f, (float)Options()["VolumeMusic"]);
             Assert.True((bool)Options()["SkipSeenDialogue"]);
-            var typing = Game.Shown(game.Do("click Skip"), "Dialogue");
-            Assert.StartsWith(typing, FirstLine);
-            Assert.True(typing.Length < FirstLine.Length / 2, typing);
 
             game = new Session();
             game.Do("look");
             game.Do("click Options");
             Assert.Contains("slider TextDelay 100 ", game.Do("look"));
+            game.Do("click CloseOptions");
+            game.Do("click NewGame");
+            var typing = Game.Shown(game.Do("click Skip"), "Dialogue");
+            Assert.StartsWith(typing, FirstLine);
+            Assert.True(typing.Length < FirstLine.Length / 2, typing);
+            game.Do("quit");
+            Assert.True((float)JObject.Parse(File.ReadAllText(Game.SaveFile("persistent.json")))["Persistent"]["Playtime"] > 0);
+
+            game = new Session();
+            game.Do("look");
+            game.Do("click Options");
             game.Do("click ResetOptions");
             Assert.Contains("slider TextDelay 20 ", game.Do("look"));
             Assert.Equal(defaults, Read(Options().ToString()));

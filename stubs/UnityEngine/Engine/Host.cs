@@ -108,6 +108,13 @@ namespace UnityEngine
             return go;
         }
 
+        /// Unity's quit: OnApplicationQuit to the live behaviours, then the open scene closes and the kept objects go after it.
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in Behaviours.Where(b => b.Live).ToList()) Send(b, "OnApplicationQuit");
+            foreach (GameObject go in _all.Where(go => go.transform.parent == null).OrderBy(go => go.KeepOnLoad).ToList()) DestroyNow(go);
+        }
+
         public static void Reset()
         {
             foreach (GameObject go in _all.Where(go => go.transform.parent == null).ToList()) DestroyNow(go);
