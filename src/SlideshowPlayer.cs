@@ -49,6 +49,7 @@ public class SlideshowPlayer : MonoBehaviour
         {
             if (Index == Images.Length - 1)
             {
+                enabled = false; // Finish once; Reset plays it again
                 OnFinish.Invoke();
                 return;
             }
@@ -78,5 +79,6 @@ public class SlideshowPlayer : MonoBehaviour
     {
         Index = 0;
         CurrentImage.sprite = Images[Index];
+        enabled = true;
     }
 }

@@ -131,6 +131,11 @@ namespace PlayerHost.Tests
             Assert.Contains("input LineNumber \"3\"", game.Do("look"));
             game.Do("click DeleteLine");
             Assert.Equal(new[] { "Thanks!", "See you." }, Current.Text);
+            game.Do("toggle AutoSave");
+            game.Do("click NextLine");
+            game.Do("click InsertLineBefore");
+            Assert.Equal(new[] { "Thanks!", "", "See you." }, Current.Text);
+            Assert.Contains("input LineNumber \"2\"", game.Do("look"));
         }
 
         [Fact]

@@ -234,13 +234,13 @@ namespace PlayerHost.Tests
         [Fact]
         public void MomsRollGivesNothingANickelOrAPieceAndCandyOnlyWhenEnabled()
         {
-            Run(Game.ToDayOneMap(), "click Home", "click Mom");
+            Run(Game.ToDayOneMap(), "click Home", "click Mom", "click Dialogue");
             Mom.OnConversationEnd(1);
             Assert.EndsWith("<b>Mom</b>: Sorry, honey, I didn't find anything.\n\n", ChatManager.Instance.History.text);
             Assert.Equal(25, Player.Money);
             Mom.OnConversationEnd(3);
-            Mom.OnConversationEnd(5);
             Assert.EndsWith("<b>Mom</b>: Here, I found a nickel for you.\n\n", ChatManager.Instance.History.text);
+            Mom.OnConversationEnd(5);
             Assert.Equal(35, Player.Money);
             for (var i = 0; i < 300; i++) Mom.OnConversationEnd(2 + 2 * (i % 3));
             Assert.Equal(300, Player.GamePieces.Sum());

@@ -129,6 +129,8 @@ namespace PlayerHost.Tests
             Assert.Contains("Mom", Game.Buttons(Play(game, "click Home")));
             game.Do("click Mom");
             Assert.Contains("scene: End", Through(game));
+            var finished = 0;
+            UnityEngine.Object.FindObjectOfType<SlideshowPlayer>().OnFinish.AddListener(() => finished++);
             Assert.Equal(MS.End, Music);
             var persistent = JObject.Parse(File.ReadAllText(Game.SaveFile("persistent.json")))["Persistent"];
             Assert.Equal(1, (int)persistent["CompletePlaythroughs"]);
@@ -136,6 +138,7 @@ namespace PlayerHost.Tests
             Assert.Equal(new[] { 0, 0, 0, 0, 1 }, persistent["StickersHarold"].ToObject<int[]>());
             Assert.DoesNotContain(new[] { "save.json", "autosave.json", "daystart.json" }, f => File.Exists(Game.SaveFile(f)));
             Assert.Contains("scene: Menu", game.Do("wait 16"));
+            Assert.Equal(1, finished);
         }
 
         [Fact]
@@ -150,6 +153,7 @@ namespace PlayerHost.Tests
             Assert.DoesNotContain("PlaydateJimmy", select);
             game.Do("click PlaydateJaney");
             Assert.Contains("It's day 2", Through(game));
+            Assert.Equal(2, ChatManager.Instance.History.text.Split("That was so much fun!").Length);
             game.Do("click Save");
             Assert.Equal("Janey", (string)Save("save.json")["History"]["Playdates"]["0"]["Kids"][0]);
         }

@@ -55,8 +55,6 @@ public class PlaydateManager : Singleton<PlaydateManager>
 
         Debug.Log("Kimmy had a playdate with " + _playdateInfo.InvolvedKids[0] + "!");
         _playdateInfo = new PlaydateInfo { InvolvedKids = new List<KidDictionary.KidByName.CharacterName>() };
-
-        InterfaceManager.Instance.StartChat(Resources.Load(GeneralChat.Path[GeneralChat.Category.PlaydateEnd]) as TextAsset);
     }
 
     public void AddKidToPlaydate(KidDictionary.KidByName.CharacterName kid)

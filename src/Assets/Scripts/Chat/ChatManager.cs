@@ -749,7 +749,7 @@ public class ChatManager : Singleton<ChatManager>
 
         Debug.Log("[ChatManager] Loaded dialogue file " + file.name);
 
-        EnqueueTable(table, file.name);
+        EnqueueTable(table, file.name, clearQueue);
     }
 
     public static void EnqueueTable(ChatManagerExtensions.ChatLineTable table, string filename, bool clearQueue = true, bool overwriteFile = false)

@@ -387,6 +387,7 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
     public void InsertLineBefore()
     {
         InsertOrDeleteFromTable(_lineIndex, Mode.Insert);
+        _lineIndex++; // The current line moved down; save it there, then show the new one
         PreviousLine();
     }
 
