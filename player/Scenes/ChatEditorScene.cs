@@ -58,9 +58,9 @@ namespace PlayerHost
             editor.DescriptionField = Field("Description", table, editor.UpdateDescription);
             editor.CustomMessageField = Field("CustomMessage", table, editor.UpdateCustomMessage);
             editor.CustomMessageParamField = Field("CustomMessageParam", table, editor.UpdateCustomMessageParams);
-            editor.MoodFields = new InputField[4];
-            editor.SpriteFields = new InputField[4];
-            for (var i = 0; i < 4; i++)
+            editor.MoodFields = new InputField[Sides.Length];
+            editor.SpriteFields = new InputField[Sides.Length];
+            for (var i = 0; i < Sides.Length; i++)
             {
                 var mood = Field("Mood" + Sides[i], table).gameObject.AddComponent<MoodInputField>();
                 mood.Input = mood.GetComponent<InputField>();
@@ -97,9 +97,9 @@ namespace PlayerHost
             lineEditor.LineNumber = Field("LineNumber", line, lineEditor.Refresh);
             lineEditor.NameField = Field("LineName", line, text => lineEditor.Save());
             lineEditor.DialogueField = Field("LineText", line, text => lineEditor.Save());
-            lineEditor.Mood = new InputField[4];
-            lineEditor.Sprite = new InputField[4];
-            lineEditor.MoodNames = new GameObject[4];
+            lineEditor.Mood = new InputField[Sides.Length];
+            lineEditor.Sprite = new InputField[Sides.Length];
+            lineEditor.MoodNames = new GameObject[Sides.Length];
             lineEditor.NextButton = Kit.Button("NextLine", line, lineEditor.NextLine);
             lineEditor.PreviousButton = Kit.Button("PreviousLine", line, lineEditor.PreviousLine);
             Kit.Button("InsertLineBefore", line, lineEditor.InsertLineBefore);
@@ -125,7 +125,7 @@ namespace PlayerHost
             prefab.gameObject.AddComponent<MoodButtonName>();
             moodHelper.ButtonPrefab = Kit.Prefab(prefab.gameObject);
 
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < Sides.Length; i++)
             {
                 var which = i;
                 lineEditor.Mood[i] = Field("LineMood" + Sides[i], line, text => lineEditor.Save());

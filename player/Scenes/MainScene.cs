@@ -90,10 +90,10 @@ namespace PlayerHost
             BuildOptions(hud);
 
             /* the character sprite sides: one mood controller per character name on each side	*/
-            var sides = new GameObject[4];
             var sideNames = new[] { "SpritesLeftA", "SpritesLeftB", "SpritesRightC", "SpritesRightD" };
+            var sides = new GameObject[sideNames.Length];
             var characters = Enum.GetNames(typeof(KidByName.CharacterName)).Select(n => n.ToLower()).Concat(new[] { "anthony", "amber" }).ToArray();
-            for (var side = 0; side < 4; side++)
+            for (var side = 0; side < sides.Length; side++)
             {
                 sides[side] = Kit.Obj(sideNames[side], canvas);
                 foreach (var character in characters)
@@ -144,8 +144,8 @@ namespace PlayerHost
             chatView.DialogueBody = dialogueText;
 
             var tagNames = new[] { "NameTagLeftA", "NameTagLeftB", "NameTagRightC", "NameTagRightD" };
-            chatManager.NameTags = new GameObject[4];
-            for (var i = 0; i < 4; i++)
+            chatManager.NameTags = new GameObject[tagNames.Length];
+            for (var i = 0; i < tagNames.Length; i++)
             {
                 chatManager.NameTags[i] = Kit.Image(tagNames[i], dialogueBox, false).gameObject;
                 Kit.Text("Name", chatManager.NameTags[i]);
@@ -167,7 +167,7 @@ namespace PlayerHost
             choiceSet.SpriteSetsA = new[] { Kit.Sprite("ChoiceBlue"), Kit.Sprite("ChoiceGreen"), Kit.Sprite("ChoicePink") };
             choiceSet.SpriteSetsB = new[] { Kit.Sprite("ChoiceBlueLit"), Kit.Sprite("ChoiceGreenLit"), Kit.Sprite("ChoicePinkLit") };
             choiceSet.ChoiceButtons = new GameObject[3];
-            for (var i = 0; i < 3; i++)
+            for (var i = 0; i < choiceSet.ChoiceButtons.Length; i++)
             {
                 var which = i;
                 var choice = Kit.Button("Choice" + (i + 1), choices, () => choiceSet.OnSelection(which)).gameObject;
@@ -198,7 +198,7 @@ namespace PlayerHost
             /* Map	*/
             var mapView = Kit.Obj("MapView", canvas);
             var map = mapView.AddComponent<MapView>();
-            for (var n = 0; n < 4; n++)
+            for (var n = 0; n < NeighborhoodButtons.Length; n++)
             {
                 var which = n;
                 var button = Kit.Button(NeighborhoodButtons[n], mapView);
@@ -283,7 +283,7 @@ namespace PlayerHost
                 info.onClick.AddListener(kidInfo.OnClick);
                 journal.KidList[k] = info.gameObject;
                 var stickers = Kit.Add<Stickers>(KidNames[k] + "Stickers", info.gameObject);
-                stickers.KidStickers = Enumerable.Range(1, 6).Select(day => Kit.Image(KidNames[k] + "Sticker" + day, stickers.gameObject).gameObject).ToArray();
+                stickers.KidStickers = Enumerable.Range(1, TurnHelper.DayMax).Select(day => Kit.Image(KidNames[k] + "Sticker" + day, stickers.gameObject).gameObject).ToArray();
                 journal.StickersObjects[k] = stickers;
             }
             journal.KidInfoTitle = Kit.Text("KidInfoTitle", kidPage);
@@ -298,7 +298,7 @@ namespace PlayerHost
             inventory.PreviousPageButton = Kit.Button("PreviousPage", itemsPage, () => inventory.PreviousPage());
             inventory.NextPageButton = Kit.Button("NextPage", itemsPage, () => inventory.NextPage());
             inventory.InventoryButtons = new Button[6];
-            for (var i = 0; i < 6; i++)
+            for (var i = 0; i < inventory.InventoryButtons.Length; i++)
             {
                 var slot = Kit.Button("Slot" + (i + 1), itemsPage);
                 var piece = slot.gameObject.AddComponent<GamePieceButton>();
@@ -347,7 +347,7 @@ namespace PlayerHost
             Kit.Image("CalendarPage", calendarView);
             var calendar = Kit.Add<CalendarImage>("Calendar", canvas, false);
             calendar.ShowForTime = 2f;
-            calendar.Days = Enumerable.Range(1, 6).Select(day => Kit.Text("CalendarDay", calendar.gameObject, "Day " + day).gameObject).ToArray();
+            calendar.Days = Enumerable.Range(1, TurnHelper.DayMax).Select(day => Kit.Text("CalendarDay", calendar.gameObject, "Day " + day).gameObject).ToArray();
             var calendarAudio = calendar.gameObject.AddComponent<AudioSource>();
             calendarAudio.clip = Kit.Clip("CalendarFlip", 0.5f);
             calendar.SimpleFadeEvent = new UnityEvent();
@@ -381,7 +381,7 @@ namespace PlayerHost
             /* Tutorial: map, Kimmy's street with her mom, the slideshow that starts day 1	*/
             var tutorialMap = Kit.Obj("TutorialMapView", canvas);
             tutorialMap.AddComponent<TutorialMapView>();
-            for (var n = 0; n < 4; n++)
+            for (var n = 0; n < NeighborhoodButtons.Length; n++)
             {
                 var button = Kit.Button(NeighborhoodButtons[n], tutorialMap);
                 var select = button.gameObject.AddComponent<TutorialNeighborhoodSelect>();
@@ -442,8 +442,8 @@ namespace PlayerHost
             watch.Small = Kit.Button("Watch", watch.gameObject, () => watch.OnClick()).gameObject;
             watch.Large = Kit.Obj("WatchLarge", watch.gameObject, false);
             watch.CloseWatchButton = Kit.Button("CloseWatch", watch.Large, () => watch.OnClick());
-            watch.Hours = Enumerable.Range(0, 6).Select(i => Kit.Text("Hours", watch.Small, HoursLeft(5 - i)).gameObject).ToArray();
-            watch.HoursLarge = Enumerable.Range(0, 6).Select(i => Kit.Text("Hours", watch.Large, HoursLeft(5 - i)).gameObject).ToArray();
+            watch.Hours = Enumerable.Range(0, TurnHelper.TurnMax + 1).Select(i => Kit.Text("Hours", watch.Small, HoursLeft(TurnHelper.TurnMax - i)).gameObject).ToArray();
+            watch.HoursLarge = Enumerable.Range(0, TurnHelper.TurnMax + 1).Select(i => Kit.Text("Hours", watch.Large, HoursLeft(TurnHelper.TurnMax - i)).gameObject).ToArray();
             watch.LittleSpinToMin = Kit.Image("LittleMinuteHand", watch.Small).gameObject;
             watch.SpinToMin = Kit.Image("MinuteHand", watch.Large).gameObject;
             watch.TurnEndText = Kit.Text("TurnEnd", watch.Large, "An hour went by.").gameObject;

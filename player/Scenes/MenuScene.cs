@@ -95,10 +95,10 @@ namespace PlayerHost
             audio.MasterMixer = new AudioMixer { name = "Master" };
             audio.MusicMixer = new AudioMixer { name = "Music" };
             audio.AmbientMixer = new AudioMixer { name = "Ambient" };
-            audio.IntroSources = new AudioSource[6];
-            audio.OutroSources = new AudioSource[6];
-            audio.LoopSources = new AudioSource[6];
-            for (var day = 1; day <= 6; day++)
+            audio.IntroSources = new AudioSource[TurnHelper.DayMax];
+            audio.OutroSources = new AudioSource[TurnHelper.DayMax];
+            audio.LoopSources = new AudioSource[TurnHelper.DayMax];
+            for (var day = 1; day <= TurnHelper.DayMax; day++)
             {
                 audio.IntroSources[day - 1] = Source(go, "Day" + day + "Intro", false);
                 audio.LoopSources[day - 1] = Source(go, "Day" + day + "Loop", true);
