@@ -139,7 +139,7 @@ public class AudioManager : AudioManagerBase<AudioManager>
 
     public void ChangeMusicState (MusicState toState, int day = -1)
     {
-        _previousMusicState = MusicMixerState;
+        var fromState = MusicMixerState;
 
         if (day == -1)
         {
@@ -157,8 +157,9 @@ public class AudioManager : AudioManagerBase<AudioManager>
         }
 
         MusicMixerState = toState;
-        if (_previousMusicState == toState)
+        if (fromState == toState)
             return;
+        _previousMusicState = fromState;
 
         switch (toState)
         {

@@ -79,6 +79,7 @@ public class SlideshowPlayer : MonoBehaviour
     {
         Index = 0;
         CurrentImage.sprite = Images[Index];
+        _timer = DelayOverride[Index] > 0 ? DelayOverride[Index] : Delay;
         enabled = true;
     }
 }

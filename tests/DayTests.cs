@@ -99,6 +99,16 @@ namespace PlayerHost.Tests
         }
 
         [Fact]
+        public void BagOpensAndClosesTheJournalInANeighbourhood()
+        {
+            var game = Game.ToDayOneMap();
+            Run(game, "click Playground", "hover Bag");
+            Assert.Contains("Journal", Game.Buttons(game.Do("click BagJournal")));
+            game.Do("hover Bag");
+            Assert.DoesNotContain("Journal", Game.Buttons(game.Do("click BagJournal")));
+        }
+
+        [Fact]
         public void TalkingToAKidLoadsIntroThenDailyAndOpensTheJournal()
         {
             var game = Game.ToDayOneMap();

@@ -232,6 +232,13 @@ namespace PlayerHost.Tests
         }
 
         [Fact]
+        public void ASaveListingMoreGamesForAKidStillLoadsTheOtherKids()
+        {
+            Continued(s => { s["Blythe"] = new JArray(s["Blythe"].Append(true)); s["Janey"][(int)KidDictionary.Games.Game.Yahtzee] = true; });
+            Assert.True(GameManager.Instance.GetKidByName(CN.Janey).GamesKnown[(int)KidDictionary.Games.Game.Yahtzee]);
+        }
+
+        [Fact]
         public void ContinueTakesTheNewestSaveAndRestartDayTheDayStart()
         {
             Game.ToDayOneMap().Do("click Save");

@@ -60,7 +60,7 @@ public class CalendarImage : MonoBehaviour
     public void CalendarSetDay(int whichDay)
     {
         Days.ToList().ForEach(o => o.SetActive(false));
-        Days[Singleton<GameManager>.Instance.UserInfo.CurrentDay - 1].SetActive(true);
+        Days[whichDay - 1].SetActive(true);
     }
 
 }

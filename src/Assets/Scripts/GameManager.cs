@@ -110,6 +110,7 @@ public class GameManager : GameManagerBase<GameManager>
 		if (!fileManager)
 		{
 			Debug.LogError("[GameManager] You loaded the main game scene without going through the main menu! That's a problem!");
+			return;
 		}
 
 		if (!fileManager.SaveFilesExist)

@@ -25,9 +25,9 @@ public class Kid : Character
         {
             gamesArray.CopyTo(GamesKnown, 0);
         }
-        catch (IndexOutOfRangeException e)
+        catch (ArgumentException e)
         {
-            if(gamesArray.Length < GamesKnown.Length)
+            if(gamesArray.Length != GamesKnown.Length)
             Debug.LogErrorFormat("Something sent an improperly sized list of known games to {0}", CharacterName);
         }
         

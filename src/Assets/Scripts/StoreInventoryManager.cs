@@ -43,6 +43,7 @@ public class StoreInventoryManager : Singleton<StoreInventoryManager>
             return;
         }
         
+        _currentStockPresetDay = whichDay;
         CurrentStock = new int[Enum.GetNames(typeof(GamePieces)).Length];
         SetStock(_rotation[whichDay - 1]);
     }
@@ -102,7 +103,7 @@ public class StoreInventoryManager : Singleton<StoreInventoryManager>
                 
                 Text priceText = Buttons[i].GetComponentInChildren<Text>(true);
                 priceText.gameObject.SetActive(true);
-                priceText.text = string.Format("{0}¢", Info.Prices[piecesToShow[i]] * Info.MinimumPrice);
+                priceText.text = string.Format("{0}¢", GetPrice(piecesToShow[i]));
             }
         }
         
@@ -112,7 +113,7 @@ public class StoreInventoryManager : Singleton<StoreInventoryManager>
     public int[] GetCurrentStock()
     {
         //invisible thing
-        int[] stock = CurrentStock;
+        int[] stock = (int[])CurrentStock.Clone();
         if (!EnableCandy)
         {
             stock[20] = 0;
@@ -129,7 +130,7 @@ public class StoreInventoryManager : Singleton<StoreInventoryManager>
     
     public void SetStock(int[] stock)
     {
-        CurrentStock = stock;
+        CurrentStock = (int[])stock.Clone();
         UpdateButtons();
     }
 }

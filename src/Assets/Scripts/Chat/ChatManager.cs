@@ -634,7 +634,7 @@ public class ChatManager : Singleton<ChatManager>
                     ChatView.Instance.ShowGameZone();
                     AudioManager.Instance.FxDucksSource.PlayOneShot(AudioManager.Instance.GameZoneAudioClip);
 
-                    var gameTaught = "JSON/ChatTables/day"+TurnHelper.Instance.Day + "_"+ CurrentKid.CharacterName.ToString().ToLower()+"_taughtgame";
+                    var gameTaught = "JSON/ChatTables/day"+TurnHelper.Instance.Day + "_"+ CurrentKid.CharacterName.ToString().ToLowerInvariant()+"_taughtgame";
                     InterfaceManager.Instance.QueueChat(Resources.Load(gameTaught)as TextAsset);
                     break;
                 case EventFlags.Flags.CloseChatView:
@@ -782,7 +782,7 @@ public class ChatManager : Singleton<ChatManager>
 
         // Copy the Teacher and Player Information to this manager so that modifications can be made if needs be. I.e. Bugsy = true;
         Instance.FriendInfo = table.Friends ?? new string[0];
-        Instance.EnemyInfo = table.Friends ?? new string[0];
+        Instance.EnemyInfo = table.Enemies ?? new string[0];
 
 
         // Transfer the notification lines
@@ -804,6 +804,7 @@ public class ChatManager : Singleton<ChatManager>
 
         Instance._customEventMessage = string.Empty;
         Instance._customEventParamString = string.Empty;
+        Instance._customEventParamInt = string.Empty;
         if (!string.IsNullOrEmpty(table.CustomEventMessage))
         {
             if (table.CustomEventMessage.Length > 0)

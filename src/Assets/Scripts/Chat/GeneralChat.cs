@@ -46,7 +46,7 @@ namespace Chat
 
         public static string GetPath(Category whichChat, int whichDay, int whichConversation = 0)
         {
-            var p = "JSON/ChatTables/day" + whichDay + "_" + whichChat.ToString().ToLower();
+            var p = "JSON/ChatTables/day" + whichDay + "_" + whichChat.ToString().ToLowerInvariant();
             if (whichConversation != 0)
             {
                 p += "_" + whichConversation;
@@ -102,7 +102,7 @@ namespace Chat
             {
                 whichDay = Singleton<GameManager>.Instance.UserInfo.CurrentDay;
             }
-            var p = Path + "day" + whichDay + "_" + whichKid.ToString().ToLower() + "_" + whichChat.ToString().ToLower();
+            var p = Path + "day" + whichDay + "_" + whichKid.ToString().ToLowerInvariant() + "_" + whichChat.ToString().ToLowerInvariant();
 
             if (whichChat == Category.Daily)
             {
@@ -134,7 +134,7 @@ namespace Chat
             {
                 return Path + "clerk_outro";
             }
-            var p = Path + (whichChat == Category.Intro ? "day" + whichDay : string.Empty) + "_clerk_" + whichChat.ToString().ToLower();
+            var p = Path + (whichChat == Category.Intro ? "day" + whichDay : string.Empty) + "_clerk_" + whichChat.ToString().ToLowerInvariant();
 
             ChatManager.LastChatPath = p;
             return p;

@@ -110,8 +110,9 @@ public class JournalController : Singleton<JournalController>
 
     public void Toggle()
     {
+        var show = !gameObject.activeSelf;
         Close();
-        gameObject.SetActive(!gameObject.activeSelf);
+        gameObject.SetActive(show);
     }
     
     public void ToMenu()
