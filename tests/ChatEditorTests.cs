@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.PrototypingKit.Patterns;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -52,9 +53,11 @@ namespace PlayerHost.Tests
             var clerk = Read("clerk_outro.json");
             clerk.NotificationLines = new[] { 0 };
             File.WriteAllText(Path.Combine(Folder, "clerk_outro.json"), JsonUtility.ToJson(clerk));
+            game.Do("pick CategorySelect 6");
             game.Do("pick CategorySelect 10");
             screen = game.Do("look");
             Assert.Equal("clerk_outro.json", Game.Shown(screen, "FileDropdownLabel"));
+            Assert.Contains("input CustomMessage \"\"", screen);
             Assert.Contains("input Names \"Dean\"", screen);
             Assert.Contains("input LineText \"" + ClerkLine + "\"", screen);
             Assert.Contains("toggle FlagUseTurn on", screen);
@@ -136,6 +139,44 @@ namespace PlayerHost.Tests
             game.Do("click InsertLineBefore");
             Assert.Equal(new[] { "Thanks!", "", "See you." }, Current.Text);
             Assert.Contains("input LineNumber \"2\"", game.Do("look"));
+        }
+
+        [Fact]
+        public void FieldsTakeBlankAndStrayEntries()
+        {
+            var game = OpenClerkOutro();
+            game.Do("type MoodA 2\\n");
+            Assert.Equal(new[] { 2, 0 }, Current.LeftMoodA);
+            game.Do("type Notifications 0,");
+            Assert.Equal(new[] { 0 }, Current.NotificationLines);
+            game.Do("type LineNumber ");
+            Assert.Contains("input LineNumber \"1\"", game.Do("look"));
+        }
+
+        [Fact]
+        public void InsertAndDeleteKeepTheSpriteColumnsInLine()
+        {
+            var game = OpenClerkOutro();
+            game.Do("click InsertLineBefore");
+            Assert.Equal(new[] { "", "dean" }, Read("clerk_outro.json").RightSpriteD);
+            game.Do("click DeleteLine");
+            var table = Read("clerk_outro.json");
+            Assert.Equal(new[] { "kimmy" }, table.LeftSpriteA);
+            Assert.Equal(new[] { "dean" }, table.RightSpriteD);
+        }
+
+        [Fact]
+        public void ATableWithoutEventFlagsOpensWithItsLine()
+        {
+            var game = Game.Start("ChatEditor");
+            game.Do("look");
+            var clerk = JObject.Parse(File.ReadAllText(Path.Combine(Folder, "clerk_outro.json")));
+            clerk.Remove("EventFlags");
+            File.WriteAllText(Path.Combine(Folder, "clerk_outro.json"), clerk.ToString());
+            game.Do("pick CategorySelect 10");
+            var screen = game.Do("look");
+            Assert.Contains("toggle FlagUseTurn off", screen);
+            Assert.Contains("input LineText \"" + ClerkLine + "\"", screen);
         }
 
         [Fact]

@@ -80,7 +80,8 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
 
     public void Refresh(string s)
     {
-        var index = int.Parse(s);
+        int index;
+        int.TryParse(s, out index);
         Refresh(index - 1);
     }
 
@@ -343,7 +344,6 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
             spriteB = table.LeftSpriteB.ToList();
             spriteC = table.RightSpriteC.ToList();
             spriteD = table.RightSpriteD.ToList();
-            spriteA.Insert(asIndex, string.Empty);
         }
         var moodA = table.LeftMoodA.ToList();
         var moodB = table.LeftMoodB.ToList();
@@ -359,6 +359,13 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
                 moodB.Insert(asIndex, 1);
                 moodC.Insert(asIndex, 1);
                 moodD.Insert(asIndex, 1);
+                if (_saveSprite)
+                {
+                    spriteA.Insert(asIndex, string.Empty);
+                    spriteB.Insert(asIndex, string.Empty);
+                    spriteC.Insert(asIndex, string.Empty);
+                    spriteD.Insert(asIndex, string.Empty);
+                }
 
                 break;
             case Mode.Delete:
@@ -368,6 +375,13 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
                 moodB.RemoveAt(asIndex);
                 moodC.RemoveAt(asIndex);
                 moodD.RemoveAt(asIndex);
+                if (_saveSprite)
+                {
+                    spriteA.RemoveAt(asIndex);
+                    spriteB.RemoveAt(asIndex);
+                    spriteC.RemoveAt(asIndex);
+                    spriteD.RemoveAt(asIndex);
+                }
                 break;
             default:
                 throw new ArgumentOutOfRangeException("mode", mode, null);
@@ -379,6 +393,13 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
         table.LeftMoodB = moodB.ToArray();
         table.RightMoodC = moodC.ToArray();
         table.RightMoodD = moodD.ToArray();
+        if (_saveSprite)
+        {
+            table.LeftSpriteA = spriteA.ToArray();
+            table.LeftSpriteB = spriteB.ToArray();
+            table.RightSpriteC = spriteC.ToArray();
+            table.RightSpriteD = spriteD.ToArray();
+        }
 
         Singleton<ChatEditor>.Instance.CurrentTable = table;
         Singleton<ChatEditor>.Instance.Save();

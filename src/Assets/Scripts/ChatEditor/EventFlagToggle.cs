@@ -35,6 +35,10 @@ public class EventFlagToggle : MonoBehaviour
     {
         var flags = Singleton<ChatEditor>.Instance.CurrentTable.EventFlags;
         _toggle.isOn = false;
+        if (flags == null)
+        {
+            return;
+        }
         flags.ToList().ForEach(flag =>
         {
             if (flag == (int)IsFlag)

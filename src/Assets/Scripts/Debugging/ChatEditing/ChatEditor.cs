@@ -63,7 +63,7 @@ public class ChatEditor : Singleton<ChatEditor> {
         }
 
         for (int i = 0; i < converted.Length; i++) {
-            converted[i] = int.Parse(moods[i]);
+            int.TryParse(moods[i], out converted[i]);
         }
         switch (whichList) {
             case 0:
@@ -132,7 +132,8 @@ public class ChatEditor : Singleton<ChatEditor> {
 
             List<int> intValues = new List<int>();
             tmp.ToList().ForEach(val => {
-                intValues.Add(int.Parse(val));
+                int line;
+                if (int.TryParse(val, out line)) intValues.Add(line);
             });
             CurrentTable.NotificationLines = intValues.ToArray();
         } else {
@@ -242,10 +243,12 @@ public class ChatEditor : Singleton<ChatEditor> {
             field.text = field.text.TrimEnd(Environment.NewLine.ToCharArray());
         });
 
+        CustomMessageField.text = string.Empty;
         if (CurrentTable.CustomEventMessage != string.Empty) {
             CustomMessageField.text = CurrentTable.CustomEventMessage;
         }
 
+        CustomMessageParamField.text = string.Empty;
         if (CurrentTable.CustomEventParamString != string.Empty) {
             CustomMessageParamField.text = CurrentTable.CustomEventParamString;
         }
