@@ -149,8 +149,11 @@ namespace PlayerHost.Tests
             Assert.Equal(new[] { 2, 0 }, Current.LeftMoodA);
             game.Do("type Notifications 0,");
             Assert.Equal(new[] { 0 }, Current.NotificationLines);
+            game.Do("type SpriteD ");
             game.Do("type LineNumber ");
-            Assert.Contains("input LineNumber \"1\"", game.Do("look"));
+            var screen = game.Do("look");
+            Assert.Contains("input LineNumber \"1\"", screen);
+            Assert.Contains("input LineSpriteD \"\"", screen);
         }
 
         [Fact]

@@ -117,6 +117,7 @@ public class ChatLineEditor : Singleton<ChatLineEditor>
         {
             sprite.gameObject.GetComponent<Image>().color = !_saveSprite ? Color.gray : EditableSpriteColor;
             sprite.interactable = false;
+            sprite.text = string.Empty;
         }
         );
 
